@@ -123,7 +123,7 @@ public class GB_ButtonManager : MonoBehaviour
         r.ClearScrollContent();
         r.InitializeScrollContent();
 
-        GenomeManager.Instance.GV_FileSystemAnnotation.ToggleBottomAnnotaitonMenu(show: true);
+        GenomeManager.Instance.GV_FileSystemAnnotation.ToggleBottomAnnotaitonMenu(true);
 
         SetAnnotationAdvanceButtons();
 

@@ -128,11 +128,11 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
         string[] splitModels = Path.GetFileNameWithoutExtension(model).Split('_');
 
         // Looks in a folder named after the annotation file beside it and returns the first .bed
-        // whose name equals one of the underscore-separated parts of the model name, or null when
-        // none match.
+        // whose name, less its first three characters (chr1.bed for 1), equals one of the
+        // underscore-separated parts of the model name, or null when none match.
         foreach (string f0 in Directory.GetFiles(currentAnnotationFolder + "/" + pathForFolder, "*.bed")) {
             foreach (string m in splitModels) {
-                if (m.Equals(Path.GetFileNameWithoutExtension(f0))) {
+                if (m.Equals(Path.GetFileNameWithoutExtension(f0).Substring(3))) {
                     return f0;
                 }
             }

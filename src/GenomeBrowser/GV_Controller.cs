@@ -140,13 +140,16 @@ namespace GenomeBrowser
                     Graphics.DrawMesh(testMesh, trs, GenomeManager.Instance.hoverMaterial, 1);
                     touched = segment;
                     isHovering = true;
+                    GenomeManager.Instance.GV_DisplayGenes.ShowHighlightedGenes(segment, hit);
                 }
                 else
                 {
+                    if (isHovering) GenomeManager.Instance.GV_DisplayGenes.ClearHighlightedGenes();
                     isHovering = false;
                 }
             else
             {
+                if (isHovering) GenomeManager.Instance.GV_DisplayGenes.ClearHighlightedGenes();
                 isHovering = false;
             }
         }

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace GenomeBrowser
+{
+    public class GB_User : MonoBehaviour
+    {
+    }
+}
