@@ -42,7 +42,10 @@ public class GV_Spline
 
     static Vector3 CurvePoint(Vector3[] p, int s, float t)
     {
-        Vector3 p0 = p[Mathf.Max(s - 1, 0)], p1 = p[s], p2 = p[s + 1], p3 = p[Mathf.Min(s + 2, p.Length - 1)];
+        // At the ends of the points, a neighbour mirrored through the last point steers the curve.
+        Vector3 p1 = p[s], p2 = p[s + 1];
+        Vector3 p0 = s > 0 ? p[s - 1] : 2f * p1 - p2;
+        Vector3 p3 = s + 2 < p.Length ? p[s + 2] : 2f * p2 - p1;
         return 0.5f * (2f * p1 + (p2 - p0) * t + (2f * p0 - 5f * p1 + 4f * p2 - p3) * t * t + (3f * p1 - p0 - 3f * p2 + p3) * t * t * t);
     }
 
