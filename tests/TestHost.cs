@@ -46,6 +46,16 @@ public sealed class TestHost : IDisposable
         return output.ToString();
     }
 
+    /// <summary>Runs frames until the condition holds, giving work on other threads time to end.</summary>
+    public static void FramesUntil(Func<bool> condition)
+    {
+        for (int i = 0; i < 2000 && !condition(); i++)
+        {
+            System.Threading.Thread.Sleep(2);
+            Engine.Frame();
+        }
+    }
+
     public static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
     /// <summary>Waits for the menu to open, then picks Human > GRCh38 > GM12878 > Models1 > the chromosome.</summary>
