@@ -96,7 +96,7 @@ public class PlayerTests
 
         host.Run("key Space", "hold w 30", "axis \"Mouse X\" 5", "frames 30");
         Assert.Equal(18f, player.position.z, 3);
-        Assert.True(player.rotation.eulerAngles == Vector3.zero);
+        Assert.True(player.forward == Vector3.forward);
     }
 
     [Fact]

@@ -30,8 +30,8 @@ public class RenderTests
         Assert.Equal(41, manager.enabledModelClass.Points.Count);
         Assert.NotNull(model.GetComponent<MeshCollider>().sharedMesh);
         Bounds bounds = model.GetComponent<Renderer>().bounds;
-        Assert.Equal(-2.05f, bounds.min.x, 2);
-        Assert.Equal(1.95f, bounds.max.x, 2);
+        Assert.Equal(-2.05f, bounds.center.x - bounds.extents.x, 2);
+        Assert.Equal(1.95f, bounds.center.x + bounds.extents.x, 2);
         Assert.Equal(2f, bounds.center.z, 2);
 
         host.Run("call Player MoveToCenter");

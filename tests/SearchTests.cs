@@ -34,8 +34,8 @@ public class SearchTests
         GameObject highlight = GameObject.Find("Search Highlight(Clone)");
         Bounds bounds = highlight.GetComponent<Renderer>().bounds;
         // 400000 to 600000 bp runs from x = -0.45 to 0.35 along chromosome 1.
-        Assert.Equal(-0.45, bounds.min.x, 0.01);
-        Assert.Equal(0.35, bounds.max.x, 0.01);
+        Assert.Equal(-0.45, bounds.center.x - bounds.extents.x, 0.01);
+        Assert.Equal(0.35, bounds.center.x + bounds.extents.x, 0.01);
         Vector3 player = GameObject.Find("Player").transform.position;
         Assert.True(Vector3.Distance(player, bounds.center) < 0.5f);
         Assert.True(GameObject.Find("Controller").activeInHierarchy);

@@ -86,7 +86,7 @@ namespace UnityEngine
                     if (Intersect(ray, v[t[i]], v[t[i + 1]], v[t[i + 2]], out float d) && d < best)
                     {
                         best = d;
-                        hitInfo = new RaycastHit { point = ray.GetPoint(d), distance = d, collider = c };
+                        hitInfo = new RaycastHit { point = ray.GetPoint(d), collider = c };
                     }
             }
             return hitInfo.collider != null;

@@ -133,12 +133,11 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
         public static int GetInt(string key, int defaultValue = 0) => Data.ints.TryGetValue(key, out int v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Data.floats.TryGetValue(key, out float v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out string v) ? v : defaultValue;
         public static void SetInt(string key, int value) { Data.ints[key] = value; Save(); }
         public static void SetFloat(string key, float value) { Data.floats[key] = value; Save(); }
         public static void SetString(string key, string value) { Data.strings[key] = value; Save(); }
-        public static void Save() => File.WriteAllText(filePath, JsonSerializer.Serialize(Data));
+        static void Save() => File.WriteAllText(filePath, JsonSerializer.Serialize(Data));
     }
 
     /// <summary>The engine's JSON of public fields, handed on to System.Text.Json.</summary>
