@@ -142,10 +142,11 @@ public static class Commands
         }
     }
 
-    /// <summary>The object's place, then its active objects as a tree, with what each shows.</summary>
+    /// <summary>The object's place and scale, then its active objects as a tree, with what each shows.</summary>
     public static void Show(GameObject shown, TextWriter output)
     {
-        output.WriteLine($"{shown.name} at {shown.transform.position}");
+        Vector3 scale = shown.transform.localScale;
+        output.WriteLine($"{shown.name} at {shown.transform.position}" + (scale == Vector3.one ? "" : $" scale {scale}"));
         void Write(GameObject g, string indent)
         {
             StringBuilder line = new StringBuilder(indent + g.name);
