@@ -64,14 +64,17 @@ namespace UnityEngine
             catch (Exception e) { Debug.LogException(e); }
         }
 
+        /// <summary>Awake the first time a behaviour is active, then OnEnable if it is enabled.</summary>
+        static void Wake(MonoBehaviour mb)
+        {
+            if (mb.destroyed || !mb.gameObject.activeInHierarchy) return;
+            if (!mb.awoken) { mb.awoken = true; Send(mb, "Awake"); }
+            if (mb.enabled && !mb.onEnableSent && mb.gameObject.activeInHierarchy) { mb.onEnableSent = true; Send(mb, "OnEnable"); }
+        }
+
         static void Activate(GameObject g)
         {
-            foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToList())
-            {
-                if (mb.destroyed || !g.activeInHierarchy) continue;
-                if (!mb.awoken) { mb.awoken = true; Send(mb, "Awake"); }
-                if (mb.enabled && !mb.onEnableSent && g.activeInHierarchy) { mb.onEnableSent = true; Send(mb, "OnEnable"); }
-            }
+            foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToList()) Wake(mb);
             foreach (Transform child in g.transform.children.ToList())
                 if (g.activeInHierarchy && child.gameObject.activeFlag) Activate(child.gameObject);
         }
@@ -111,9 +114,8 @@ namespace UnityEngine
 
         internal static void EnabledChanged(Behaviour b)
         {
-            if (!(b is MonoBehaviour mb) || building > 0 || !mb.gameObject.activeInHierarchy || !mb.awoken) return;
-            if (mb.enabled && !mb.onEnableSent) { mb.onEnableSent = true; Send(mb, "OnEnable"); }
-            else if (!mb.enabled) Disable(mb);
+            if (!(b is MonoBehaviour mb) || building > 0 || !mb.awoken) return;
+            if (mb.enabled) Wake(mb); else Disable(mb);
         }
 
         internal static void SetParent(Transform t, Transform parent, bool worldPositionStays)
@@ -139,12 +141,7 @@ namespace UnityEngine
             foreach (FieldInfo f in SerializedFields(type))
                 if (f.GetValue(component) == null && (f.FieldType.IsArray || (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))))
                     f.SetValue(component, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
-            if (component is MonoBehaviour mb && building == 0 && g.activeInHierarchy)
-            {
-                mb.awoken = true;
-                Send(mb, "Awake");
-                if (mb.enabled) { mb.onEnableSent = true; Send(mb, "OnEnable"); }
-            }
+            if (component is MonoBehaviour mb && building == 0) Wake(mb);
             return component;
         }
 
@@ -302,8 +299,7 @@ namespace UnityEngine
                 }
                 co.wait = top.Current;
                 if (co.wait is IEnumerator nested) { co.stack.Push(nested); continue; }
-                if (co.wait is WaitForSeconds w) co.resumeAt = Time.timeAsDouble + w.seconds;
-                if (co.wait is WaitForSecondsRealtime r) co.resumeAt = Time.timeAsDouble + r.seconds;
+                co.resumeAt = Time.timeAsDouble + (co.wait is WaitForSeconds w ? w.seconds : co.wait is WaitForSecondsRealtime r ? r.seconds : 0);
                 return;
             }
         }
@@ -319,8 +315,7 @@ namespace UnityEngine
                     ready = co.wait switch
                     {
                         WaitForEndOfFrame _ => true,
-                        WaitForSeconds _ => Time.timeAsDouble >= co.resumeAt - 1e-9,
-                        WaitForSecondsRealtime _ => Time.timeAsDouble >= co.resumeAt - 1e-9,
+                        WaitForSeconds or WaitForSecondsRealtime => Time.timeAsDouble >= co.resumeAt - 1e-9,
                         WaitUntil u => u.predicate(),
                         Coroutine nested => nested.done,
                         _ => co.frame < Time.frameCount
@@ -358,8 +353,8 @@ namespace UnityEngine
                 Thread.Sleep(TimeSpan.FromSeconds(Time.deltaTime) - watch.Elapsed);
         }
 
-        /// <summary>What the engine does at the end of a frame, also after the host hands in an event.</summary>
-        public static void EndFrame()
+        /// <summary>The end of a frame: deferred destroys, a requested scene, a requested quit.</summary>
+        static void EndFrame()
         {
             while (pendingDestroy.Count > 0)
             {
