@@ -63,6 +63,17 @@ public class RenderTests
     }
 
     [Fact]
+    public void EveryModelIsReadAheadOfUseAtTheStart()
+    {
+        using TestHost host = new TestHost();
+        host.Run("frames 1");
+        File.Delete(Path.Combine(Application.dataPath, "Resources", "Genome Database", "Human", "GRCh38", "Cells", "GM12878", "Models", "Models1", "X.csv"));
+
+        host.Render("X");
+        Assert.Equal(11, TestHost.Find<GenomeManager>("GenomeManager").enabledModelClass.Points.Count);
+    }
+
+    [Fact]
     public void AModelFileIsReadOnceAsItsPoints()
     {
         using TestHost host = new TestHost();
