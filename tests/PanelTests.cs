@@ -80,9 +80,9 @@ public class PanelTests
         using TestHost host = new TestHost();
         host.Run("frames 61", "call \"Main Menu\" switchMenu FileSystem", "call FileSystem OpenSpeciesMenu");
         host.Run("point Human enter");
-        Assert.EndsWith("Audio: MainMenu plays item highlight once", host.Log.TrimEnd());
+        Assert.EndsWith("Audio: MainMenu plays item highlight once at volume 0.7", host.Log.TrimEnd());
         host.Run("click Human PlaySound 1");
-        Assert.EndsWith("Audio: MainMenu plays button press once", host.Log.TrimEnd());
+        Assert.EndsWith("Audio: MainMenu plays button press once at volume 0.7", host.Log.TrimEnd());
 
         host.Run("call \"Log System\" Log first", "call \"Log System\" Log second", "call \"Log System\" LogLine second");
         Assert.Equal(("\nfirst\nsecond", "second"), (TestHost.Find<Text>("Log").text, TestHost.Find<Text>("Log Line").text));

@@ -16,20 +16,20 @@ public class PlayerTests
         Assert.NotNull(GameObject.Find("Splash"));
         host.Run("frames 1");
         Assert.Null(GameObject.Find("Splash"));
-        Assert.Contains("Audio: Music plays main menu music (loop)", host.Log);
+        Assert.Contains("Audio: Music plays main menu music (loop) at volume 0.66", host.Log);
 
         Assert.Contains("Controls 2D\n", host.Run("call MainMenu enableControls 2D", "show MainMenu"));
-        Assert.Contains("Intro Voice plays intro 1 once", host.Log);
+        Assert.Contains("Intro Voice plays intro 1 once at volume 0.66", host.Log);
         Assert.DoesNotContain("intro 2", host.Log);
         host.Run("frames 280");
-        Assert.Contains("Intro Voice plays intro 2 once", host.Log);
+        Assert.Contains("Intro Voice plays intro 2 once at volume 0.66", host.Log);
 
         host.Run("call MainMenu SetExperienceType 2D", "call MainMenu OpenScene GenomeBrowser", "frames 1");
         Player player = TestHost.Find<Player>("Player");
         Assert.Equal(Player.Mode.Screen, player.mode);
         Assert.Same(player.ScreenCam, player.playerCam);
         Assert.All(TestHost.Find<GV_MainMenu>("MainMenu").VRObjs, o => Assert.False(o.GetComponent<VRTK_UICanvas>().enabled));
-        Assert.Contains("Audio: Music plays browser music (loop)", host.Log);
+        Assert.Contains("Audio: Music plays browser music (loop) at volume 0.66", host.Log);
 
         host.Run("frames 60");
         GameObject menu = GameObject.Find("Main Menu");

@@ -405,6 +405,7 @@ namespace UnityEngine
             SceneManagement.SceneManager.Reset();
             Time.Reset();
             Input.Reset();
+            AudioListener.volume = 1f;
         }
     }
 }

@@ -185,7 +185,7 @@ namespace UnityEngine
         public static float volume { get; set; } = 1f;
     }
 
-    /// <summary>Keeps its state and writes a line to the log for each clip it starts.</summary>
+    /// <summary>Keeps its state and writes a line to the log for each clip it starts, with its volume.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
@@ -196,14 +196,14 @@ namespace UnityEngine
         public void Play()
         {
             isPlaying = clip != null;
-            if (isPlaying) Debug.Log($"Audio: {name} plays {clip.name}{(loop ? " (loop)" : "")}");
+            if (isPlaying) Debug.Log($"Audio: {name} plays {clip.name}{(loop ? " (loop)" : "")} at volume {volume * AudioListener.volume:0.##}");
         }
         public void Stop() => isPlaying = false;
         public void PlayOneShot(AudioClip oneShot) => PlayOneShot(oneShot, 1f);
         public void PlayOneShot(AudioClip oneShot, float volumeScale)
         {
             if (oneShot == null) Debug.LogWarning("PlayOneShot was called with a null AudioClip.");
-            else Debug.Log($"Audio: {name} plays {oneShot.name} once");
+            else Debug.Log($"Audio: {name} plays {oneShot.name} once at volume {volumeScale * volume * AudioListener.volume:0.##}");
         }
     }
 
