@@ -21,6 +21,13 @@ public class GeneTests
         Assert.True(controller.isHovering);
         Assert.Equal(new[] { "-  LEFT_EDGE", "+  MIDDLE", "+  RIGHT_EDGE" }, genes.text.TrimEnd('\n').Split('\n'));
 
+        // On the data point of 500000 bp, and at the model's first point.
+        host.Run("mouse 468 270", "frames 1");
+        Assert.Equal(new[] { "-  LEFT_EDGE", "+  MIDDLE" }, genes.text.TrimEnd('\n').Split('\n'));
+        host.Run("mouse 0.5 270", "frames 1");
+        Assert.Equal(new[] { "+  FAR" }, genes.text.TrimEnd('\n').Split('\n'));
+        Assert.DoesNotContain("Exception", host.Log);
+
         host.Run("key Mouse0", "frames 1");
         Assert.Contains("SPAWN DARTA PANEL", host.Log);
 

@@ -86,8 +86,7 @@ namespace GenomeBrowser
                     GV_DataPoint point2 = new GV_DataPoint();
                     if (advancedHover)
                     {
-                        // The list holds either two consecutive points or none. With none,
-                        // indexing it throws.
+                        // The list holds the two consecutive points whose vertices bracket the hit.
                         var list = FindClosestDataPoint(hitpoint, points);
                         point1 = list[0];
                         point2 = list[1];
@@ -206,9 +205,9 @@ namespace GenomeBrowser
                 var pinoIndex = closestVertex(points[i].Position, pointList);
                 var posInex = closestVertex(points[(i + 1)].Position, pointList);
 
-                // Both comparisons are strict. A hit exactly on a vertex mapped to a data point
-                // finds no pair.
-                if (pinoIndex < closestIndex && posInex > closestIndex)
+                // A hit on a mapped vertex belongs to the segment that ends there; one before the
+                // first or after the last mapped vertex belongs to the first or the last segment.
+                if ((pinoIndex <= closestIndex || i == 0) && (posInex >= closestIndex || i == points.Count - 2))
                 {
                     output.Add(points[i]);
                     output.Add(points[i + 1]);
