@@ -90,7 +90,7 @@ public class SearchManager : MonoBehaviour
         genomeSet_txt.text = _GenomeSet;
         modelSet_txt.text = _ModelSet;
         // An empty chromosome shows "-" instead of "Chromosome ".
-        if (_Chromosome.Length > 0)
+        if (!string.IsNullOrEmpty(_Chromosome))
             chromosome_txt.text = "Chromosome " + _Chromosome;
         else
             chromosome_txt.text = "-";

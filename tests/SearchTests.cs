@@ -13,6 +13,8 @@ public class SearchTests
         Assert.Contains("    Model Search Button (Locked)", locked);
         Assert.Contains("    Model Search Locked\n", locked);
         Assert.DoesNotContain("    Model Search\n", locked);
+        Assert.Contains("Chromosome Text: -", locked);
+        Assert.DoesNotContain("Exception", host.Log);
         host.Run("call Search switchMenu \"Main Menu\"");
 
         host.Render("1");
