@@ -15,7 +15,10 @@ public class PanelTests
     public void ScreenshotsAreSavedListedOpenedAndDeleted()
     {
         using TestHost host = new TestHost();
-        host.Run("key F2", "frames 1");
+        host.Run("call \"Screenshot [System]\" ToggleScreenshotMenu");
+        Assert.Equal(0, GameObject.Find("Thumbnails").transform.childCount);
+        Assert.DoesNotContain("Exception", host.Log);
+        host.Run("call \"Screenshot [System]\" ToggleScreenshotMenu", "key F2", "frames 1");
         Assert.Null(GameObject.Find("Screenshot Buttons"));
         host.Run("frames 3");
         Assert.NotNull(GameObject.Find("Screenshot Buttons"));

@@ -78,7 +78,7 @@ public sealed class TestHost : IDisposable
     /// <summary>
     /// Two species; GM12878 with two model sets, chromosomes 1, 2, X and 10, a track on 1 and 2 and
     /// one on 1 only; chromosome 1 runs along x at z = 2, crossing the screen's centre between its
-    /// 21st and 22nd points (base pairs 500000 and 525000).
+    /// 21st and 22nd points (base pairs 500000 and 525000); the screenshot folder, empty, as it ships.
     /// </summary>
     static void WriteData(string assets)
     {
@@ -92,6 +92,7 @@ public sealed class TestHost : IDisposable
         Model(Path.Combine(assets, "Resources", "Genome Database", "Mouse", "mm10", "Cells", "ES", "Models", "Models1", "1.csv"), 11, i => new Vector3(0.1f * i, 0, 6));
         Directory.CreateDirectory(Path.Combine(cells, "K562", "Annotations"));
         Directory.CreateDirectory(Path.Combine(assets, "Resources", "Genome Database", "Mouse", "mm10", "Cells", "ES", "Annotations"));
+        Directory.CreateDirectory(Path.Combine(assets, "Resources", "Screenshots"));
 
         string annotations = Path.Combine(cells, "GM12878", "Annotations");
         Write(Path.Combine(annotations, "Islands.bed"), "chr1\t100000\t150000\tI1\t2\nchr2\t50000\t90000\tI2\t4");
