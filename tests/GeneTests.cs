@@ -26,6 +26,9 @@ public class GeneTests
         Assert.Equal(new[] { "-  LEFT_EDGE", "+  MIDDLE" }, genes.text.TrimEnd('\n').Split('\n'));
         host.Run("mouse 0.5 270", "frames 1");
         Assert.Equal(new[] { "+  FAR" }, genes.text.TrimEnd('\n').Split('\n'));
+        // At twice the model scale, the spot at 562500 bp still lists the genes around it.
+        host.Run("call GenomeManager SetModelScale 2", "mouse 526.8 270", "frames 1");
+        Assert.Equal(new[] { "+  MIDDLE", "+  RIGHT_EDGE", "-  OUTSIDE" }, genes.text.TrimEnd('\n').Split('\n'));
         Assert.DoesNotContain("Exception", host.Log);
 
         host.Run("key Mouse0", "frames 1");

@@ -78,6 +78,8 @@ namespace GenomeBrowser
             if (Physics.Raycast(r, out hit))
                 if (hit.collider != null)
                 {
+                    // Into the model's own space, where its vertices and data points lie.
+                    hit.point = GenomeManager.Instance.currentModelObj.transform.InverseTransformPoint(hit.point);
                     Vector3 hitpoint = hit.point;
                     List<GV_DataPoint> points = GenomeManager.Instance.enabledModelClass.Points;
                     GV_Segment segment = new GV_Segment();
