@@ -54,7 +54,7 @@ public class RenderTests
         Assert.Contains("POINTS COUNT</b>\n41", debug.text);
         host.Run("call DebugManager GetChromosomePointsDistanceAverage");
         float average = float.Parse(debug.text.Split('\n')[2], System.Globalization.CultureInfo.InvariantCulture);
-        Assert.Equal(40 * 0.1f / 41f, average, 4);
+        Assert.Equal(0.1f, average, 4);
 
         host.Run("call GenomeManager SetModelScale 3");
         Assert.Equal(3, PlayerPrefs.GetInt("Model Scale"));

@@ -34,7 +34,7 @@ namespace GenomeBrowser
 		/// </summary>
 		public void DebugText(string txt, bool enableTimestamp = true)
 		{
-			string timestamp = " [ " + DateTime.Now.ToString() + " ] ";
+			string timestamp = enableTimestamp ? " [ " + DateTime.Now.ToString() + " ] " : "";
 			debugTxt.text += "\n" + timestamp + " " + txt;
 		}
 
@@ -225,8 +225,8 @@ namespace GenomeBrowser
 		public void GetCurrentActiveAnnotations()
 		{
 			debugTxt.text = "--------------------------------------------------\n" + debugTxt.text;
-			debugTxt.text = "<b>CURRENT COMPATIBLE ANNOTATIONS</b>\n" + debugTxt.text;
-			List<string> annos = GenomeManager.Instance.GB_ManageModelData.GetAnnotations();
+			debugTxt.text = "<b>CURRENT ACTIVE ANNOTATIONS</b>\n" + debugTxt.text;
+			List<string> annos = GenomeManager.Instance.enabledAnnotations;
 			for (int i = 0; i < annos.Count; i++)
 			{
 				debugTxt.text = annos[i] + "\n" + debugTxt.text;
@@ -402,7 +402,7 @@ namespace GenomeBrowser
 		public void GetAnnotationsKeyColor()
 		{
 			debugTxt.text = "--------------------------------------------------\n" + debugTxt.text;
-			debugTxt.text = "<b>ANNOTATIONS COLOR</b>\n";
+			debugTxt.text = "<b>ANNOTATIONS COLOR</b>\n" + debugTxt.text;
 			var modelFile = GenomeManager.Instance.modelDataManager.currentModel.file;
 			var currentModel = GenomeManager.Instance.database.GetModel(modelFile);
 			
@@ -463,13 +463,13 @@ namespace GenomeBrowser
 				distanceCombined += dis;
 			}
 
-            // The sum is divided by the point count. The example above gives 6 / 3 = 2. An empty
-            // model gives 0 / 0, which is NaN for float.
-            var disAvg = distanceCombined / currentModel.Points.Count;
+            // The sum is divided by the gap count. The example above gives 6 / 2 = 3. A model of
+            // one point gives 0 / 0, which is NaN for float.
+            var disAvg = distanceCombined / (currentModel.Points.Count - 1);
 
 
             debugTxt.text = "--------------------------------------------------\n" + debugTxt.text;
-			debugTxt.text = "<b>CHROMOSOME AVERAGE POINTS DISTANCE</b>\n" + disAvg;
+			debugTxt.text = "<b>CHROMOSOME AVERAGE POINTS DISTANCE</b>\n" + disAvg + "\n" + debugTxt.text;
 			debugTxt.text = "--------------------------------------------------\n" + debugTxt.text;
 		}
 
@@ -478,7 +478,7 @@ namespace GenomeBrowser
 			var modelFile = GenomeManager.Instance.modelDataManager.currentModel.file;
 			var currentModel = GenomeManager.Instance.database.GetModel(modelFile);
 			debugTxt.text = "--------------------------------------------------\n" + debugTxt.text;
-			debugTxt.text = "<b>CHROMOSOME POINTS COUNT</b>\n" + currentModel.Points.Count;
+			debugTxt.text = "<b>CHROMOSOME POINTS COUNT</b>\n" + currentModel.Points.Count + "\n" + debugTxt.text;
 			debugTxt.text = "--------------------------------------------------\n" + debugTxt.text;
 		}
 
@@ -486,7 +486,7 @@ namespace GenomeBrowser
 		{
 			debugTxt.text = "--------------------------------------------------\n" + debugTxt.text;
 			// Counts the children of the first child only; this throws if obj has no children.
-			debugTxt.text = "<b>CHILDREN COUNT</b>\n" + obj.transform.GetChild(0).transform.childCount;
+			debugTxt.text = "<b>CHILDREN COUNT</b>\n" + obj.transform.GetChild(0).transform.childCount + "\n" + debugTxt.text;
 			debugTxt.text = "--------------------------------------------------\n" + debugTxt.text;
 		}
 	}
