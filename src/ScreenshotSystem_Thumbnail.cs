@@ -86,10 +86,10 @@ public class ScreenshotSystem_Thumbnail : MonoBehaviour
 
 
         //Create Loaded Screenshot into UI Sprite
-        Sprite newSprite = Sprite.Create(texture, new Rect(0.0f, 0.0f, Screen.width, Screen.height), new Vector2(0.5f, 0.5f));
+        Sprite newSprite = Sprite.Create(texture, new Rect(0.0f, 0.0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 
-        // LoadImage resizes the texture to the file's size. The sprite rect uses the current
-        // screen size, so it matches only when that size equals the captured one.
+        // LoadImage resizes the texture to the file's size, so the sprite rect takes the texture's
+        // size rather than the current screen size.
         image.GetComponent<Image>().sprite = newSprite;
     }
 

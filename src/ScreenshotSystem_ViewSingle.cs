@@ -47,7 +47,7 @@ public class ScreenshotSystem_ViewSingle : MonoBehaviour
 
 
         //Create Loaded Screenshot into UI Sprite
-        Sprite newSprite = Sprite.Create(texture, new Rect(0.0f, 0.0f, Screen.width, Screen.height), new Vector2(0.5f, 0.5f));
+        Sprite newSprite = Sprite.Create(texture, new Rect(0.0f, 0.0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 
         image.GetComponent<Image>().sprite = newSprite;
 

@@ -31,10 +31,12 @@ public class PanelTests
         Transform thumbnails = GameObject.Find("Thumbnails").transform;
         Assert.Equal(new[] { "Screenshot 1", "Screenshot 2" }, thumbnails.Cast<Transform>().Select(t => t.name));
         Assert.Equal(files, thumbnails.Cast<Transform>().Select(t => t.Find("Name").GetComponent<Text>().text).OrderBy(f => f));
+        Assert.DoesNotContain("Exception", host.Log);
 
         host.Run("call \"Screenshot 2\" LoadImage");
         Assert.Equal(thumbnails.GetChild(1).Find("Name").GetComponent<Text>().text, TestHost.Find<Text>("File").text);
         Assert.Equal(1, TestHost.Find<Image>("Image").sprite.texture.width);
+        Assert.Equal(new Rect(0, 0, 1, 1), GameObject.Find("Single Screenshot").transform.Find("Image").GetComponent<Image>().sprite.rect);
 
         host.Run("call \"Screenshot [System]\" DeleteAllScreenshots");
         Assert.Empty(Directory.GetFiles(Folder, "*.jpg"));

@@ -166,7 +166,11 @@ namespace UnityEngine
     {
         public Texture2D texture;
         public Rect rect;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
+        /// <summary>As the engine: a rect outside the texture is refused.</summary>
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
+            rect.x < 0 || rect.y < 0 || rect.x + rect.width > texture.width || rect.y + rect.height > texture.height
+                ? throw new ArgumentException($"Could not create sprite ({rect.x}, {rect.y}, {rect.width}, {rect.height}) from a {texture.width}x{texture.height} texture.")
+                : new Sprite { texture = texture, rect = rect };
     }
 
     public static class Resources
