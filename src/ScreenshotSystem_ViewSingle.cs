@@ -49,6 +49,12 @@ public class ScreenshotSystem_ViewSingle : MonoBehaviour
         //Create Loaded Screenshot into UI Sprite
         Sprite newSprite = Sprite.Create(texture, new Rect(0.0f, 0.0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 
+        //Free the previous screenshot's texture and sprite: the engine keeps them until destroyed
+        if (image.sprite != null)
+        {
+            Destroy(image.sprite.texture);
+            Destroy(image.sprite);
+        }
         image.GetComponent<Image>().sprite = newSprite;
 
         file.text = filename;

@@ -33,7 +33,10 @@ public class PanelTests
         Assert.Equal(files, thumbnails.Cast<Transform>().Select(t => t.Find("Name").GetComponent<Text>().text).OrderBy(f => f));
         Assert.DoesNotContain("Exception", host.Log);
 
+        host.Run("call \"Screenshot 1\" LoadImage");
+        Sprite first = GameObject.Find("Single Screenshot").transform.Find("Image").GetComponent<Image>().sprite;
         host.Run("call \"Screenshot 2\" LoadImage");
+        Assert.True(first == null && first.texture == null);
         Assert.Equal(thumbnails.GetChild(1).Find("Name").GetComponent<Text>().text, TestHost.Find<Text>("File").text);
         Assert.Equal(1, TestHost.Find<Image>("Image").sprite.texture.width);
         Assert.Equal(new Rect(0, 0, 1, 1), GameObject.Find("Single Screenshot").transform.Find("Image").GetComponent<Image>().sprite.rect);

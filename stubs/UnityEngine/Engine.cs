@@ -246,6 +246,7 @@ namespace UnityEngine
                 c.gameObject.components.Remove(c);
                 c.destroyed = true;
             }
+            else obj.destroyed = true;
         }
 
         internal static void DontDestroyOnLoad(Object target)
