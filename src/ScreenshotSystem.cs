@@ -127,6 +127,7 @@ public class ScreenshotSystem : MonoBehaviour
         List<string> files = new List<string>();
 
         DirectoryInfo info = new DirectoryInfo(path);
+        if (!info.Exists) return files; // no screenshot taken yet
 
         foreach (var myFile in info.GetFiles(extension))
         {
