@@ -39,7 +39,7 @@ public class PanelTests
         Assert.True(first == null && first.texture == null);
         Assert.Equal(thumbnails.GetChild(1).Find("Name").GetComponent<Text>().text, TestHost.Find<Text>("File").text);
         Assert.Equal(1, TestHost.Find<Image>("Image").sprite.texture.width);
-        Assert.Equal(new Rect(0, 0, 1, 1), GameObject.Find("Single Screenshot").transform.Find("Image").GetComponent<Image>().sprite.rect);
+        Assert.Equal(new Rect(0, 0, 1, 1), TestHost.Find<Image>("Image").sprite.rect);
 
         host.Run("call \"Screenshot [System]\" DeleteAllScreenshots");
         Assert.Empty(Directory.GetFiles(Folder, "*.jpg"));
