@@ -91,7 +91,10 @@ public class Player : MonoBehaviour
         //Set Playerprefs Based on Menu
         PlayerPrefs.SetString("experience", experience);
 
+        // The rig of the mode left behind is switched off, so one camera runs.
+        GameObject previous = GetActiveModeObj();
         SetModeType(experience);
+        if (previous != GetActiveModeObj()) previous.SetActive(false);
         EnableViewMode();
 
         //Disable VRTK Canvas UI's While in Screen Mode
