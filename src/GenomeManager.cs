@@ -101,7 +101,7 @@ public class GenomeManager : MonoBehaviour
     void Start()
     {
         if(menuOpenAuto){
-            GenomeManager.Instance.DebugManager.DebugText("Enable Main Menu", true);
+            if (DebugManager != null) GenomeManager.Instance.DebugManager.DebugText("Enable Main Menu", true);
             this.GV_MainMenu.OpenMenuInitial();
         }
         //Helper
