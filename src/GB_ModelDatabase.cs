@@ -321,8 +321,9 @@ public class GB_ModelDatabase : JsonManager<ModelData>
                         string speciesKey = Path.GetFileName(spDirPath);
                         string genomeSetKey = Path.GetFileName(gnDirPath);
                         string cellTypeKey = Path.GetFileName(ctDirPath);
-                        // Throws if the cell type has no models, since the model pass never
-                        // created that key.
+                        // A cell type with no models has no key from the model pass, so its
+                        // annotations are left out.
+                        if (!database.ContainsKey(speciesKey) || !database[speciesKey].genomeSets.ContainsKey(genomeSetKey) || !database[speciesKey].genomeSets[genomeSetKey].cellTypes.ContainsKey(cellTypeKey)) continue;
                         database[speciesKey].genomeSets[genomeSetKey].cellTypes[cellTypeKey].annotations.Add(item);
                     }
                 }
