@@ -13,7 +13,13 @@ public class CatalogueTests
     public void TheCatalogueIsBuiltFromTheFolderTreeAndWrittenAsJson()
     {
         using TestHost host = new TestHost();
+        // A cell type with a track but no models yet is left out, and the rest still loads.
+        string hela = Path.Combine(Application.dataPath, "Resources", "Genome Database", "Human", "GRCh38", "Cells", "HeLa");
+        Directory.CreateDirectory(Path.Combine(hela, "Models"));
+        TestHost.Write(Path.Combine(hela, "Annotations", "Peaks", "chr1.bed"), "chr1\t1\t2");
+        host.Start("GenomeBrowser");
         host.Run("call FileSystemData PrintDatabase");
+        Assert.DoesNotContain("Exception", host.Log);
 
         Assert.Contains(">Human species:", host.Log);
         Assert.Contains("---->Chromosome: X", host.Log);
@@ -25,6 +31,7 @@ public class CatalogueTests
         Assert.Equal(new[] { "1", "2" }, tracks.Single(t => t.name == "Islands").chromosomes.OrderBy(c => c));
         Assert.Equal(new[] { "1" }, tracks.Single(t => t.name == "Peaks").chromosomes);
         Assert.Empty(database["Human"].genomeSets["GRCh38"].cellTypes["K562"].annotations);
+        Assert.False(database["Human"].genomeSets["GRCh38"].cellTypes.ContainsKey("HeLa"));
     }
 
     [Fact]

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using VRTK;
@@ -44,9 +46,18 @@ public class PlayerTests
     public void SettingsAreSeededOnTheFirstStartAndReadBackOnTheNext()
     {
         using TestHost host = new TestHost();
+        // The first start is of a scene that leaves out the optional debug panel.
+        Engine.Reset();
+        Engine.Scenes = new Dictionary<string, Action> { ["GenomeBrowser"] = () =>
+        {
+            Scenes.All["GenomeBrowser"]();
+            Engine.AllObjects().Select(g => g.GetComponent<GenomeManager>()).Single(m => m != null).DebugManager = null;
+        } };
+        Engine.LoadScene("GenomeBrowser");
         host.Run("frames 61");
         Assert.Equal(10, PlayerPrefs.GetInt("Player Speed"));
         Assert.Equal(140, PlayerPrefs.GetInt("Red"));
+        Assert.NotNull(GameObject.Find("Main Menu"));
 
         host.Run("call GenomeManager SetColorRed 200", "call GenomeManager SetPlayerSpeed 20", "call GenomeManager SetSoundVolume 50");
         Assert.Equal(0.5f, TestHost.Find<AudioSource>("Background Music").volume);
@@ -110,6 +121,11 @@ public class PlayerTests
 
         host.Run("point Forward down", "frames 29", "point Forward up", "frames 10");
         Assert.Equal(100f / 60 * 30, player.MobileCam.transform.position.z, 2);
+
+        // Switched to Screen mode, only the screen rig runs.
+        host.Run("call Player UpdateModeType 2D");
+        Assert.Same(player.ScreenCam, player.playerCam);
+        Assert.Equal((true, false), (GameObject.Find("Screen") != null, GameObject.Find("Mobile") != null));
     }
 
     [Theory]
