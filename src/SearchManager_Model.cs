@@ -45,7 +45,7 @@ public class SearchManager_Model : MonoBehaviour
 
     /// <summary>
     /// Submit is allowed only for 0 &lt;= start &lt; end &lt;= the last point's Bp_index. An empty
-    /// field counts as -1, which blocks submit.
+    /// or unreadable field counts as -1, which blocks submit.
     /// </summary>
     public void EnableSubmitBtnCheck()
     {
@@ -60,9 +60,9 @@ public class SearchManager_Model : MonoBehaviour
         int maxRange = GenomeManager.Instance.enabledModelClass.Points[GenomeManager.Instance.enabledModelClass.Points.Count - 1].Bp_index;
         int start = -1, end = -1;
 
-        // int.Parse throws on non-numeric or overflowing text.
-        if (startInputField.text != "") { start = int.Parse(startInputField.text); }
-        if (endInputField.text != "") { end = int.Parse(endInputField.text); }
+        // Non-numeric or overflowing text stays at -1.
+        if (startInputField.text != "" && !int.TryParse(startInputField.text, out start)) { start = -1; }
+        if (endInputField.text != "" && !int.TryParse(endInputField.text, out end)) { end = -1; }
 
         if (start >= minRange && end <= maxRange && start < end && (end - start) > 0)
         {
@@ -285,8 +285,8 @@ public class SearchManager_Model : MonoBehaviour
             t += Time.deltaTime / timeToMove;
             obj.transform.position = Vector3.Lerp(currentPos, position, t);
             Vector3 direction = (position - obj.transform.position).normalized;
-            var rot = Quaternion.LookRotation(position);
-            transform.rotation = Quaternion.Slerp(obj.transform.rotation, rot, Time.deltaTime * RotationSpeed);
+            var rot = Quaternion.LookRotation(direction);
+            obj.transform.rotation = Quaternion.Slerp(obj.transform.rotation, rot, Time.deltaTime * RotationSpeed);
             yield return null;
         }
 
