@@ -56,7 +56,7 @@ public class GB_FileSystemChromosome : MonoBehaviour
     {
         // Names are split so numbered chromosomes sort by value: "2", "10", "X" list as 2, 10, X,
         // while a plain string sort would give "10", "2", "X".
-        List<int> numbersPre = new List<int>();
+        List<string> numbersPre = new List<string>();
         List<string> specialNames = new List<string>();
         foreach (string s in data.GetChromosomes())
         {
@@ -65,19 +65,19 @@ public class GB_FileSystemChromosome : MonoBehaviour
             // "007"; everything else keeps its original order after the numbers.
             if (int.TryParse(s, out n))
             {
-                numbersPre.Add(int.Parse(s));
+                numbersPre.Add(s);
             }
             else
             {
                 specialNames.Add(s);
             }
         }
-        numbersPre.Sort();
+        numbersPre.Sort((a, b) => int.Parse(a).CompareTo(int.Parse(b)));
 
         // Numeric items come first, in ascending order.
-        foreach (int chromosomeNumber in numbersPre)
+        foreach (string chromosomeNumber in numbersPre)
         {
-            GameObject currentItem = Instantiate(chromosomePrefab, new Vector3(0, 0, 0.3f), new Quaternion(0, 0, 0, 0), scrollContent.transform);
+            GameObject currentItem = Instantiate(chromosomePrefab, new Vector3(0, 0, 0.3f), Quaternion.identity, scrollContent.transform);
             currentItem.transform.localPosition = new Vector3(0, 0, 0);
 
             // set to correct Chromosome name
@@ -94,7 +94,7 @@ public class GB_FileSystemChromosome : MonoBehaviour
         // them.
         foreach (string s in specialNames)
         {
-            GameObject currentItem = Instantiate(chromosomePrefab, new Vector3(0, 0, 0.3f), new Quaternion(0, 0, 0, 0), scrollContent.transform);
+            GameObject currentItem = Instantiate(chromosomePrefab, new Vector3(0, 0, 0.3f), Quaternion.identity, scrollContent.transform);
             currentItem.transform.localPosition = new Vector3(0, 0, 0);
 
             // set to correct Chromosome name
