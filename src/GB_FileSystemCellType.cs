@@ -65,7 +65,7 @@ public class GB_FileSystemCellType : MonoBehaviour
         {
             // The item is parented to the scroll content, then set to local zero so the layout
             // places it rather than the world position.
-            GameObject currentItem = Instantiate(cellTypePrefab, new Vector3(0, 0, 0.3f), new Quaternion(0, 0, 0, 0), scrollContent.transform);
+            GameObject currentItem = Instantiate(cellTypePrefab, new Vector3(0, 0, 0.3f), Quaternion.identity, scrollContent.transform);
             currentItem.transform.localPosition = new Vector3(0, 0, 0);
 
             // set to correct CellType name

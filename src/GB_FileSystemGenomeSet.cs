@@ -60,7 +60,7 @@ public class GB_FileSystemGenomeSet : MonoBehaviour
         List<string> names = data.GetGenomeSets();
         foreach (string genomeSetName in names)
         {
-            GameObject currentItem = Instantiate(genomeSetPrefab, new Vector3(0, 0, 0.3f), new Quaternion(0, 0, 0, 0), scrollContent.transform);
+            GameObject currentItem = Instantiate(genomeSetPrefab, new Vector3(0, 0, 0.3f), Quaternion.identity, scrollContent.transform);
             currentItem.transform.localPosition = new Vector3(0, 0, 0);
 
             // set to correct GenomeSet name

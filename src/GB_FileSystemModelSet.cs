@@ -58,7 +58,7 @@ public class GB_FileSystemModelSet : MonoBehaviour
         List<string> names = data.GetModelSets();
         foreach (string modelSet in names)
         {
-            GameObject currentItem = Instantiate(modelSetPrefab, new Vector3(0, 0, 0.3f), new Quaternion(0, 0, 0, 0), scrollContent.transform);
+            GameObject currentItem = Instantiate(modelSetPrefab, new Vector3(0, 0, 0.3f), Quaternion.identity, scrollContent.transform);
             currentItem.transform.localPosition = new Vector3(0, 0, 0);
 
             // set to correct ModelSet name

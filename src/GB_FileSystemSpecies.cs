@@ -48,7 +48,7 @@ public class GB_FileSystemSpecies : MonoBehaviour
         List<string> names = data.GetSpecies();
         foreach (string species in names)
         {
-            GameObject currentItem = Instantiate(speciesPrefab, new Vector3(0, 0, 0.3f), new Quaternion(0, 0, 0, 0), scrollContent.transform);
+            GameObject currentItem = Instantiate(speciesPrefab, new Vector3(0, 0, 0.3f), Quaternion.identity, scrollContent.transform);
             currentItem.transform.localPosition = new Vector3(0, 0, 0);
 
             // set to correct Species name
