@@ -31,8 +31,6 @@ public class Tuto_Information : MonoBehaviour
 
     public void openModelPath()
     {
-        // Opens the folder twice, once through Process.Start and once through OpenURL.
-        Process.Start(new ProcessStartInfo(GetModelsPath()) { UseShellExecute = true });
         Application.OpenURL(GetModelsPath());
     }
     
