@@ -76,11 +76,11 @@ public class GV_MainMenu : MonoBehaviour
             UpdateMenuPosition();
             MaximizeMenu();
 
-            GenomeManager.Instance.DebugManager.DebugText("Enable Main Menu - MaximizeMenu()");
+            if (GenomeManager.Instance.DebugManager != null) GenomeManager.Instance.DebugManager.DebugText("Enable Main Menu - MaximizeMenu()");
         } else
         {
             MinimizeMenu();
-            GenomeManager.Instance.DebugManager.DebugText("Enable Main Menu - MinimizeMenu()");
+            if (GenomeManager.Instance.DebugManager != null) GenomeManager.Instance.DebugManager.DebugText("Enable Main Menu - MinimizeMenu()");
         }
 
         yield return null;

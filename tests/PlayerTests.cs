@@ -58,6 +58,7 @@ public class PlayerTests
         Assert.Equal(10, PlayerPrefs.GetInt("Player Speed"));
         Assert.Equal(140, PlayerPrefs.GetInt("Red"));
         Assert.NotNull(GameObject.Find("Main Menu"));
+        Assert.DoesNotContain("Exception", host.Log);
 
         host.Run("call GenomeManager SetColorRed 200", "call GenomeManager SetPlayerSpeed 20", "call GenomeManager SetSoundVolume 50");
         Assert.Equal(0.5f, TestHost.Find<AudioSource>("Background Music").volume);
