@@ -362,8 +362,11 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
         }
         else {
             // Recorded so a load still running for this key leaves the set disabled when it
-            // finishes.
-            asyncPropEnableValue[key] = false;
+            // finishes; with no load running nothing is kept, else the next enable would skip
+            // loading.
+            if (asyncPropEnableValue.ContainsKey(key)) {
+                asyncPropEnableValue[key] = false;
+            }
             Debug.LogWarning("Disable the object");
             return false;
         }
@@ -889,7 +892,7 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
         // file not in the list gives IndexOf −1 and a thinner band.
         float multi = enabledAnnotations.IndexOf(currentAnnotationSourceFile) * 0.3f;
         print(currentAnnotationSourceFile);
-        print(enabledAnnotations[0]);
+        print(enabledAnnotations.FirstOrDefault());
         print("ANNOTATION OFFSET: " + multi);
         //Pass the sphere positions with interpolation values to gene spline mesh generator 
         return RenderSystem.GetComponent<GV_RenderSystem>().geneSpline.CreateMesh(spherePositions.ToArray(), RenderSystem.GetComponent<GV_RenderSystem>().interpolateSteps, interpStartFactor, interpEndFactor, includePrevPoint, includeNextPoint, scale + multi);

@@ -12,9 +12,10 @@ public class AnnotationTests
     static List<GameObject> Bands() =>
         GameObject.Find("AnnotationVisuals").GetComponentsInChildrenOf().Where(b => b.GetComponent<GV_Annotation__Element>() != null).ToList();
 
-    static void Enable(TestHost host, string track)
+    static void Enable(TestHost host, string track, params string[] then)
     {
         host.Run("call FileSystem OpenAnnotationMenu", $"click {track} SetAnnotation", "call AnnotationVisuals ToggleOn");
+        host.Run(then);
         // The track is read on another thread; the bands follow after a second's wait each side.
         TestHost.FramesUntil(() => !TestHost.Find<GV_AnnotationVIsuals>("AnnotationVisuals").CurrentAnnotationProcesses.Any());
         host.Run("frames 150");
@@ -51,8 +52,12 @@ public class AnnotationTests
         host.Run("call AnnotationVisuals disableAll", "frames 1");
         Assert.All(Bands(), b => Assert.False(b.activeSelf));
 
-        host.Run("call FileSystem OpenChromosomeMenu", "click 2 SetChromosome", "click 2 SetCurrentModel", "call FileSystemData AskForRendering", "frames 5");
-        Enable(host, "Islands");
+        // On another model: toggled off before it was ever drawn there, then on and off again while
+        // its bands are built, the track is built hidden and shows when toggled on.
+        host.Run("call FileSystem OpenChromosomeMenu", "click 2 SetChromosome", "click 2 SetCurrentModel", "call FileSystemData AskForRendering", "frames 5", "call AnnotationVisuals ToggleOff");
+        Enable(host, "Islands", "call AnnotationVisuals ToggleOff");
+        Assert.DoesNotContain(Bands(), b => b.activeSelf);
+        host.Run("call AnnotationVisuals ToggleOn", "frames 1");
         Assert.Equal(new[] { "chr2" }, Bands().Where(b => b.activeSelf).Select(b => b.GetComponent<GV_Annotation__Element>().Chr));
     }
 
