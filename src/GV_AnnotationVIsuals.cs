@@ -186,11 +186,19 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
                     Task loadTask = LoadAnnotationAsync(sourceFile);
                     yield return new WaitUntil(() => loadTask.IsCompleted);
                     if (loadTask.IsFaulted) {
+                        CurrentAnnotationProcesses.Remove(sourceFile);
                         Debug.LogError($"Load task {sourceFile} failed during loading.");
                     }
                 }
 
                 GV_AnnotationSet annotationSet = GetAnnotationSet(sourceFile);
+                // A set that could not be read is not drawn; the marks are cleared so a later
+                // enable reads it again.
+                if (annotationSet == null) {
+                    annotationsBeingLoaded--;
+                    asyncPropEnableValue.Remove(combinedKey);
+                    yield break;
+                }
                 GV_Model model = GenomeManager.Instance.enabledModelClass;
 
                 // If the model is not ready the load waits three seconds once and then gives up;
@@ -536,7 +544,8 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
 
     public async Task LoadAnnotationAsync(string file) {
         // Repeated calls for a file already loading or loaded return immediately; a file that
-        // throws while reading stays in CurrentAnnotationProcesses.
+        // throws while reading stays in CurrentAnnotationProcesses until EnableAnnotationSet sees
+        // the failed task and removes it.
         if (CurrentAnnotationProcesses.Contains(file) || annotationData.ContainsKey(file)) {
             return;
         }
@@ -599,7 +608,9 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
         }
         print("LOADING PASSED 3");
 
-        GenomeManager.Instance.LoadingManager.SetupLoading("Loading Annotations", systemData.currentAnnotation, 1, annotationSet.Annotations.Count);
+        // An empty set starts at 0/0, so the loading bar does not stay at 1/0 and hold up later
+        // loads.
+        GenomeManager.Instance.LoadingManager.SetupLoading("Loading Annotations", systemData.currentAnnotation, Mathf.Min(1, annotationSet.Annotations.Count), annotationSet.Annotations.Count);
         print("LOADING PASSED 4");
         GameObject playerCam = GameObject.Find("Player").GetComponent<Player>().playerCam;
         GenomeManager.Instance.LoadingManager.target = playerCam;
@@ -905,9 +916,9 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
 
     public Vector2 GetMaxMinScore(GV_AnnotationSet annotationSet)
     {
-        // Index 0 is read before the loop, so an empty annotation set throws here.
-        float maxScore = annotationSet.Annotations[0].Score;
-        float minScore = annotationSet.Annotations[0].Score;
+        // An empty annotation set has no score to start from; it takes 0, widened below to 0..1.
+        float maxScore = annotationSet.Annotations.Count > 0 ? annotationSet.Annotations[0].Score : 0f;
+        float minScore = annotationSet.Annotations.Count > 0 ? annotationSet.Annotations[0].Score : 0f;
         for (int i = 0; i < annotationSet.Annotations.Count; i++)
         {
             minScore = Mathf.Min(minScore, annotationSet.Annotations[i].Score);

@@ -90,6 +90,26 @@ public class AnnotationTests
     }
 
     [Fact]
+    public void ATrackWithNoRegionsOrABadNumberDrawsNothingAndLaterTracksStillShow()
+    {
+        using TestHost host = new TestHost();
+        // No line of three columns, and a word for a start.
+        TestHost.Write(Track("Peaks", "1"), "chr1\t200000");
+        TestHost.Write(Track("Islands", "1"), "chr1\tI1\t150000");
+        host.Render("1");
+        Enable(host, "Peaks");
+        Assert.Equal("Off", TestHost.Find<Animator>("Loading").state);
+        Enable(host, "Islands");
+        Assert.Empty(Bands());
+
+        // Once the file is put right, the track is read again when toggled off and on.
+        TestHost.Write(Track("Islands", "1"), "chr1\t100000\t150000\tI1\t2");
+        host.Run("call AnnotationVisuals ToggleOff");
+        Enable(host, "Islands");
+        Assert.Equal(new[] { 100000 }, Bands().Where(b => b.activeSelf).Select(b => b.GetComponent<GV_Annotation__Element>().Start));
+    }
+
+    [Fact]
     public void ALargeTrackDrawsRunsOfTouchingRegionsAsOneBandWithTheMeanScore()
     {
         using TestHost host = new TestHost();
