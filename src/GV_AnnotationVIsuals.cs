@@ -201,14 +201,15 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
                 }
                 GV_Model model = GenomeManager.Instance.enabledModelClass;
 
-                // If the model is not ready the load waits three seconds once and then gives up;
-                // in that case annotationsBeingLoaded is not decremented and the in-flight marker
-                // stays set.
+                // If the model is not ready the load waits three seconds once and then gives up,
+                // clearing its marks so a later enable loads it again.
                 if (model == null) {
                     yield return new WaitForSecondsRealtime(3f);
                     model = GenomeManager.Instance.enabledModelClass;
                     if (model == null) {
                         Debug.LogError("Model not yet loaded for annotation " + sourceFile);
+                        annotationsBeingLoaded--;
+                        asyncPropEnableValue.Remove(combinedKey);
                         yield break;
                     }
                 }
