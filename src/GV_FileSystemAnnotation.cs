@@ -298,8 +298,8 @@ public class GV_FileSystemAnnotation : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds a colour only the first time for a key; later calls repaint the item but leave the
-    /// stored colour as it was. Throws if the list has not been built for this model.
+    /// Stores the colour for the key, replacing any earlier one, and repaints the item. Throws if
+    /// the list has not been built for this model.
     /// </summary>
     public void changeEnabledAnnotationColor(string x, Color c)
     {
@@ -307,10 +307,7 @@ public class GV_FileSystemAnnotation : MonoBehaviour
         Debug.Log("changeEnabledAnnotationColor");
         string enabledAnnoKey = x + GenomeManager.Instance.enabledModel;
 
-        if (!annotationColors.ContainsKey(enabledAnnoKey))
-        {
-            annotationColors.Add(enabledAnnoKey, c);
-        }
+        annotationColors[enabledAnnoKey] = c;
 
 
         GameObject scrollItem = annotations[enabledAnnoKey];
