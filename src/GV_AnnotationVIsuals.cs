@@ -300,10 +300,9 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
                 }
             }
         }
-        // The tracking dictionary is keyed by combined key, while this lookup uses the source file
-        // alone.
-        if (asyncPropEnableCoroutines.ContainsKey(prop.SourceFile)) {
-            asyncPropEnableCoroutines.Remove(prop.SourceFile);
+        // The tracking dictionary is keyed by combined key, which is also the container's name.
+        if (asyncPropEnableCoroutines.ContainsKey(prop.Container.name)) {
+            asyncPropEnableCoroutines.Remove(prop.Container.name);
         }
     }
 
@@ -397,8 +396,8 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
             }
         }
 
-        if (asyncPropEnableCoroutines.ContainsKey(prop.SourceFile)) {
-            asyncPropEnableCoroutines.Remove(prop.SourceFile);
+        if (asyncPropEnableCoroutines.ContainsKey(prop.Container.name)) {
+            asyncPropEnableCoroutines.Remove(prop.Container.name);
         }
     }
 
@@ -450,7 +449,7 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
             }
 
             if (columns.Length >= 5) {
-                gap.Score = float.Parse(columns[4]);
+                gap.Score = float.Parse(columns[4], System.Globalization.CultureInfo.InvariantCulture);
             }
             listPositions.Add(gap);
         }
