@@ -186,21 +186,30 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
                     Task loadTask = LoadAnnotationAsync(sourceFile);
                     yield return new WaitUntil(() => loadTask.IsCompleted);
                     if (loadTask.IsFaulted) {
+                        CurrentAnnotationProcesses.Remove(sourceFile);
                         Debug.LogError($"Load task {sourceFile} failed during loading.");
                     }
                 }
 
                 GV_AnnotationSet annotationSet = GetAnnotationSet(sourceFile);
+                // A set that could not be read is not drawn; the marks are cleared so a later
+                // enable reads it again.
+                if (annotationSet == null) {
+                    annotationsBeingLoaded--;
+                    asyncPropEnableValue.Remove(combinedKey);
+                    yield break;
+                }
                 GV_Model model = GenomeManager.Instance.enabledModelClass;
 
-                // If the model is not ready the load waits three seconds once and then gives up;
-                // in that case annotationsBeingLoaded is not decremented and the in-flight marker
-                // stays set.
+                // If the model is not ready the load waits three seconds once and then gives up,
+                // clearing its marks so a later enable loads it again.
                 if (model == null) {
                     yield return new WaitForSecondsRealtime(3f);
                     model = GenomeManager.Instance.enabledModelClass;
                     if (model == null) {
                         Debug.LogError("Model not yet loaded for annotation " + sourceFile);
+                        annotationsBeingLoaded--;
+                        asyncPropEnableValue.Remove(combinedKey);
                         yield break;
                     }
                 }
@@ -291,10 +300,9 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
                 }
             }
         }
-        // The tracking dictionary is keyed by combined key, while this lookup uses the source file
-        // alone.
-        if (asyncPropEnableCoroutines.ContainsKey(prop.SourceFile)) {
-            asyncPropEnableCoroutines.Remove(prop.SourceFile);
+        // The tracking dictionary is keyed by combined key, which is also the container's name.
+        if (asyncPropEnableCoroutines.ContainsKey(prop.Container.name)) {
+            asyncPropEnableCoroutines.Remove(prop.Container.name);
         }
     }
 
@@ -362,8 +370,11 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
         }
         else {
             // Recorded so a load still running for this key leaves the set disabled when it
-            // finishes.
-            asyncPropEnableValue[key] = false;
+            // finishes; with no load running nothing is kept, else the next enable would skip
+            // loading.
+            if (asyncPropEnableValue.ContainsKey(key)) {
+                asyncPropEnableValue[key] = false;
+            }
             Debug.LogWarning("Disable the object");
             return false;
         }
@@ -385,8 +396,8 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
             }
         }
 
-        if (asyncPropEnableCoroutines.ContainsKey(prop.SourceFile)) {
-            asyncPropEnableCoroutines.Remove(prop.SourceFile);
+        if (asyncPropEnableCoroutines.ContainsKey(prop.Container.name)) {
+            asyncPropEnableCoroutines.Remove(prop.Container.name);
         }
     }
 
@@ -438,7 +449,7 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
             }
 
             if (columns.Length >= 5) {
-                gap.Score = float.Parse(columns[4]);
+                gap.Score = float.Parse(columns[4], System.Globalization.CultureInfo.InvariantCulture);
             }
             listPositions.Add(gap);
         }
@@ -533,7 +544,8 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
 
     public async Task LoadAnnotationAsync(string file) {
         // Repeated calls for a file already loading or loaded return immediately; a file that
-        // throws while reading stays in CurrentAnnotationProcesses.
+        // throws while reading stays in CurrentAnnotationProcesses until EnableAnnotationSet sees
+        // the failed task and removes it.
         if (CurrentAnnotationProcesses.Contains(file) || annotationData.ContainsKey(file)) {
             return;
         }
@@ -596,7 +608,9 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
         }
         print("LOADING PASSED 3");
 
-        GenomeManager.Instance.LoadingManager.SetupLoading("Loading Annotations", systemData.currentAnnotation, 1, annotationSet.Annotations.Count);
+        // An empty set starts at 0/0, so the loading bar does not stay at 1/0 and hold up later
+        // loads.
+        GenomeManager.Instance.LoadingManager.SetupLoading("Loading Annotations", systemData.currentAnnotation, Mathf.Min(1, annotationSet.Annotations.Count), annotationSet.Annotations.Count);
         print("LOADING PASSED 4");
         GameObject playerCam = GameObject.Find("Player").GetComponent<Player>().playerCam;
         GenomeManager.Instance.LoadingManager.target = playerCam;
@@ -889,7 +903,7 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
         // file not in the list gives IndexOf −1 and a thinner band.
         float multi = enabledAnnotations.IndexOf(currentAnnotationSourceFile) * 0.3f;
         print(currentAnnotationSourceFile);
-        print(enabledAnnotations[0]);
+        print(enabledAnnotations.FirstOrDefault());
         print("ANNOTATION OFFSET: " + multi);
         //Pass the sphere positions with interpolation values to gene spline mesh generator 
         return RenderSystem.GetComponent<GV_RenderSystem>().geneSpline.CreateMesh(spherePositions.ToArray(), RenderSystem.GetComponent<GV_RenderSystem>().interpolateSteps, interpStartFactor, interpEndFactor, includePrevPoint, includeNextPoint, scale + multi);
@@ -902,9 +916,9 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
 
     public Vector2 GetMaxMinScore(GV_AnnotationSet annotationSet)
     {
-        // Index 0 is read before the loop, so an empty annotation set throws here.
-        float maxScore = annotationSet.Annotations[0].Score;
-        float minScore = annotationSet.Annotations[0].Score;
+        // An empty annotation set has no score to start from; it takes 0, widened below to 0..1.
+        float maxScore = annotationSet.Annotations.Count > 0 ? annotationSet.Annotations[0].Score : 0f;
+        float minScore = annotationSet.Annotations.Count > 0 ? annotationSet.Annotations[0].Score : 0f;
         for (int i = 0; i < annotationSet.Annotations.Count; i++)
         {
             minScore = Mathf.Min(minScore, annotationSet.Annotations[i].Score);
