@@ -108,7 +108,7 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
 
 
     public void ToggleOff(string annotationSourceFile) {
-        GenomeManager.Instance.DebugManager.DebugText($"{name}.ToggleOff() : {annotationSourceFile}");
+        if (GenomeManager.Instance.DebugManager != null) GenomeManager.Instance.DebugManager.DebugText($"{name}.ToggleOff() : {annotationSourceFile}");
         currentAnnotationFolder = Directory.GetParent(annotationSourceFile).FullName;
         disableAnnotationFile(annotationSourceFile);
         enabledAnnotations.Remove(annotationSourceFile);
@@ -312,21 +312,21 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
         var keysTemp = StagedProps.Keys.ToList();
         foreach (var s in keysTemp)
         {
-            GenomeManager.Instance.DebugManager.DebugText($"{ name}.disableAll() key: {s}");
+            if (GenomeManager.Instance.DebugManager != null) GenomeManager.Instance.DebugManager.DebugText($"{ name}.disableAll() key: {s}");
             // Staged keys have the form file+model; the directory of the file part plus ".bed"
             // rebuilds the source annotation path, since matched files sit in a folder named after
             // it.
             var splitKey = s.Split('+');
             var filepath = Path.GetFileNameWithoutExtension(splitKey[0]);
-            GenomeManager.Instance.DebugManager.DebugText($"{name}.disableAll() fileSystemPath: {filepath}");
+            if (GenomeManager.Instance.DebugManager != null) GenomeManager.Instance.DebugManager.DebugText($"{name}.disableAll() fileSystemPath: {filepath}");
             string filepath2 = Path.GetDirectoryName(splitKey[0]);
             filepath2 = filepath2 + ".bed";
             print("filepath2:"+filepath2);
             filepath = Path.GetDirectoryName(filepath);
             filepath = filepath + ".bed";
             print("FILE SYSTEM PATH : " + filepath);
-            GenomeManager.Instance.DebugManager.DebugText($"{name}.disableAll() s: {s}");
-            GenomeManager.Instance.DebugManager.DebugText($"{name}.disableAll() filepath2: {filepath2}");
+            if (GenomeManager.Instance.DebugManager != null) GenomeManager.Instance.DebugManager.DebugText($"{name}.disableAll() s: {s}");
+            if (GenomeManager.Instance.DebugManager != null) GenomeManager.Instance.DebugManager.DebugText($"{name}.disableAll() filepath2: {filepath2}");
             ToggleOff(filepath2);
         }
 

@@ -250,7 +250,7 @@ public class GV_FileSystemAnnotation : MonoBehaviour
         GenomeManager.Instance.GV_FileSystemAnnotation.GV_AnnotationColorMenu.SetCurrentAnnotationButtonSwatchColor(mainColor);
 
         print("SET COLOR " + mainColor);
-        GenomeManager.Instance.DebugManager.DebugText(this.name + ".SetColorMenuSwatch() : " + mainColor, true);
+        if (GenomeManager.Instance.DebugManager != null) GenomeManager.Instance.DebugManager.DebugText(this.name + ".SetColorMenuSwatch() : " + mainColor, true);
 
     }
     public void SetColorMenuSwatch2()
@@ -264,7 +264,7 @@ public class GV_FileSystemAnnotation : MonoBehaviour
         GenomeManager.Instance.GV_FileSystemAnnotation.GV_AnnotationColorMenu.SetCurrentAnnotationButtonSwatchColor(mainColor);
 
         print("SET COLOR " + mainColor);
-        GenomeManager.Instance.DebugManager.DebugText(this.name + ".SetColorMenuSwatch() : " + mainColor, true);
+        if (GenomeManager.Instance.DebugManager != null) GenomeManager.Instance.DebugManager.DebugText(this.name + ".SetColorMenuSwatch() : " + mainColor, true);
 
     }
 
@@ -355,7 +355,7 @@ public class GV_FileSystemAnnotation : MonoBehaviour
                 break;
             }
         }
-        GenomeManager.Instance.DebugManager.DebugText(this.name + ".SetColorMenuSwatch() : " + mainColor, true);
+        if (GenomeManager.Instance.DebugManager != null) GenomeManager.Instance.DebugManager.DebugText(this.name + ".SetColorMenuSwatch() : " + mainColor, true);
 
     }
 	public string GetCurrentAnnotationKey1()
