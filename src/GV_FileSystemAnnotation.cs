@@ -245,7 +245,9 @@ public class GV_FileSystemAnnotation : MonoBehaviour
         mainColor = Color.black;
 		string annotationModelKey = GetCurrentAnnotationKey4();
 		
-        Color swatch = GenomeManager.Instance.AnnotationVisuals.GetColorByKey(annotationModelKey);
+        // The colours of this list are stored under the annotation's name and the model; one not
+        // yet drawn on this model has none, and the swatch stays as it is.
+        if (!annotationColors.TryGetValue(annotationModelKey, out Color swatch)) return;
         GenomeManager.Instance.GV_FileSystemAnnotation.GV_AnnotationColorMenu.UpdateColorSwatch(swatch);
         GenomeManager.Instance.GV_FileSystemAnnotation.GV_AnnotationColorMenu.SetCurrentAnnotationButtonSwatchColor(mainColor);
 

@@ -59,6 +59,7 @@ public class AnnotationTests
         Assert.DoesNotContain(Bands(), b => b.activeSelf);
         host.Run("call AnnotationVisuals ToggleOn", "frames 1");
         Assert.Equal(new[] { "chr2" }, Bands().Where(b => b.activeSelf).Select(b => b.GetComponent<GV_Annotation__Element>().Chr));
+        Assert.DoesNotContain("Exception", host.Log);
     }
 
     [Fact]
