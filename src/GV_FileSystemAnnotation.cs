@@ -211,7 +211,7 @@ public class GV_FileSystemAnnotation : MonoBehaviour
         {
             // The item is then set to the origin in its parent's local space, so the world
             // position given here has no lasting effect.
-            GameObject scrollItem = GameObject.Instantiate(annotationPrefab, new Vector3(0, 0, .3f), new Quaternion(0, 0, 0, 0), scrollContent.transform);
+            GameObject scrollItem = GameObject.Instantiate(annotationPrefab, new Vector3(0, 0, .3f), Quaternion.identity, scrollContent.transform);
             scrollItem.transform.localPosition = new Vector3(0, 0, 0);
             scrollItem.transform.GetChild(0).GetChild(1).GetComponent<Text>().text = annotationKey;
             annotationButtons.Add(scrollItem);
