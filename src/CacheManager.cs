@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class CacheManager : MonoBehaviour
 {
-    public void CALAll()
+    public void CacheAll()
     {
         foreach (ModelItem model in GenomeManager.Instance.GB_ManageModelData.modelDatabase.GetModels())
         {

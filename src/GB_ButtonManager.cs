@@ -11,7 +11,7 @@ public class GB_ButtonManager : MonoBehaviour
     string rightBoard;
     GameObject rightBoardContainer;
 
-    Dictionary<string, int> gIndex;
+    Dictionary<string, int> menuIndex;
 
     GB_ManageModelData data;
     SoundManager soundManager;
@@ -21,7 +21,7 @@ public class GB_ButtonManager : MonoBehaviour
         rightBoard = "Right (Content)";
         // These indices are child positions under the right board, so the board's children must
         // stay in this order: species, genome set, cell type, model set, chromosome, annotation.
-        gIndex = new Dictionary<string, int>() { { "species", 0 }, { "genomeSet", 1 }, { "cellType", 2 }, { "modelSet", 3 }, { "chromosome", 4 }, { "annotation", 5 } };
+        menuIndex = new Dictionary<string, int>() { { "species", 0 }, { "genomeSet", 1 }, { "cellType", 2 }, { "modelSet", 3 }, { "chromosome", 4 }, { "annotation", 5 } };
     }
 
     void Awake()
@@ -42,7 +42,7 @@ public class GB_ButtonManager : MonoBehaviour
 
     public void SetSpecies()
     {
-        GB_FileSystemSpecies r = rightBoardContainer.transform.GetChild(gIndex["species"]).GetComponent<GB_FileSystemSpecies>();
+        GB_FileSystemSpecies r = rightBoardContainer.transform.GetChild(menuIndex["species"]).GetComponent<GB_FileSystemSpecies>();
         // The entry's label is expected at child 0, then its child 1; the label text is used as
         // the lookup key in the catalogue, so it must match the folder name exactly.
         string item = transform.GetChild(0).GetChild(1).GetComponent<Text>().text;
@@ -55,7 +55,7 @@ public class GB_ButtonManager : MonoBehaviour
 
     public void SetGenomeSet()
     {
-        GB_FileSystemGenomeSet r = rightBoardContainer.transform.GetChild(gIndex["genomeSet"]).GetComponent<GB_FileSystemGenomeSet>();
+        GB_FileSystemGenomeSet r = rightBoardContainer.transform.GetChild(menuIndex["genomeSet"]).GetComponent<GB_FileSystemGenomeSet>();
         string item = transform.GetChild(0).GetChild(1).GetComponent<Text>().text;
         data.SetGenomeSet(item);
         r.ClearScrollContent();
@@ -64,7 +64,7 @@ public class GB_ButtonManager : MonoBehaviour
 
     public void SetCellType()
     {
-        GB_FileSystemCellType r = rightBoardContainer.transform.GetChild(gIndex["cellType"]).GetComponent<GB_FileSystemCellType>();
+        GB_FileSystemCellType r = rightBoardContainer.transform.GetChild(menuIndex["cellType"]).GetComponent<GB_FileSystemCellType>();
         string item = transform.GetChild(0).GetChild(1).GetComponent<Text>().text;
         data.SetCellType(item);
         r.ClearScrollContent();
@@ -73,7 +73,7 @@ public class GB_ButtonManager : MonoBehaviour
 
     public void SetModelSet()
     {
-        GB_FileSystemModelSet r = rightBoardContainer.transform.GetChild(gIndex["modelSet"]).GetComponent<GB_FileSystemModelSet>();
+        GB_FileSystemModelSet r = rightBoardContainer.transform.GetChild(menuIndex["modelSet"]).GetComponent<GB_FileSystemModelSet>();
         string item = transform.GetChild(0).GetChild(1).GetComponent<Text>().text;
         data.SetModelSet(item);
         r.ClearScrollContent();
@@ -84,7 +84,7 @@ public class GB_ButtonManager : MonoBehaviour
     {
         // The component is fetched before the loading check, so a missing child still throws even
         // while a click is being ignored.
-        GB_FileSystemChromosome r = rightBoardContainer.transform.GetChild(gIndex["chromosome"]).GetComponent<GB_FileSystemChromosome>();
+        GB_FileSystemChromosome r = rightBoardContainer.transform.GetChild(menuIndex["chromosome"]).GetComponent<GB_FileSystemChromosome>();
 
         // ignore the click while a genome is still loading
         if (GenomeManager.Instance.LoadingManager.IsLoading())
@@ -111,7 +111,7 @@ public class GB_ButtonManager : MonoBehaviour
     /// </summary>
     public void SetAnnotation()
     {
-        GV_FileSystemAnnotation r = rightBoardContainer.transform.GetChild(gIndex["annotation"]).GetComponent<GV_FileSystemAnnotation>();
+        GV_FileSystemAnnotation r = rightBoardContainer.transform.GetChild(menuIndex["annotation"]).GetComponent<GV_FileSystemAnnotation>();
 
         string item = transform.GetChild(0).GetChild(1).GetComponent<Text>().text;
 
@@ -128,10 +128,10 @@ public class GB_ButtonManager : MonoBehaviour
         SetAnnotationAdvanceButtons();
 
         
-        string currentModelSpecies = (GenomeManager.Instance.enabledModel);
+        string enabledModel = GenomeManager.Instance.enabledModel;
         // The colour lookup key is the annotation file joined to the enabled model with "+", for
         // example "a.bed+m1".
-        string combineKey = GenomeManager.Instance.GB_ManageModelData.currentAnnotationItem.file + "+" + currentModelSpecies;
+        string combineKey = GenomeManager.Instance.GB_ManageModelData.currentAnnotationItem.file + "+" + enabledModel;
         print("combineKey ::: " + combineKey);
 
         Color defaultColor = GenomeManager.Instance.GV_FileSystemAnnotation.GV_AnnotationColorMenu.defaultColor;
@@ -139,7 +139,7 @@ public class GB_ButtonManager : MonoBehaviour
 
         // The first fallback colour comes from this entry's position in the list, so reordering
         // entries changes the colour of annotations that were never enabled.
-        Color tmpColor = GenomeManager.Instance.AnnotationVisuals.GetColorByID(transform.GetSiblingIndex());
+        Color swatchColor = GenomeManager.Instance.AnnotationVisuals.GetColorByID(transform.GetSiblingIndex());
 
         GenomeManager.Instance.AnnotationVisuals.UpdateAnnotationFolder();
 
@@ -158,7 +158,7 @@ public class GB_ButtonManager : MonoBehaviour
         if (isAnnotationFileEnabled)
         {
             print("GB_ButtonManager : Annotation has been activated before 111");
-            tmpColor = annotationButtonColor;
+            swatchColor = annotationButtonColor;
         }
         else if (isAnnotationFileEverEnabled)
         {
@@ -167,7 +167,7 @@ public class GB_ButtonManager : MonoBehaviour
             print("annotationKey_tmp : " + annotationKeyAttached2Model);
             print("annotationKey_tmp : " + combineKey);
 
-            tmpColor = GenomeManager.Instance.AnnotationVisuals.GetColor(combineKey);
+            swatchColor = GenomeManager.Instance.AnnotationVisuals.GetColor(combineKey);
         }
         else
         {
@@ -176,7 +176,7 @@ public class GB_ButtonManager : MonoBehaviour
 
         }
 
-        GenomeManager.Instance.GV_FileSystemAnnotation.GV_AnnotationColorMenu.SetCurrentAnnotationButtonSwatchColor(tmpColor);
+        GenomeManager.Instance.GV_FileSystemAnnotation.GV_AnnotationColorMenu.SetCurrentAnnotationButtonSwatchColor(swatchColor);
     }
 
     /// <summary>

@@ -56,7 +56,7 @@ public class GB_FileSystemChromosome : MonoBehaviour
     {
         // Names are split so numbered chromosomes sort by value: "2", "10", "X" list as 2, 10, X,
         // while a plain string sort would give "10", "2", "X".
-        List<string> numbersPre = new List<string>();
+        List<string> numberedNames = new List<string>();
         List<string> specialNames = new List<string>();
         foreach (string s in data.GetChromosomes())
         {
@@ -65,17 +65,17 @@ public class GB_FileSystemChromosome : MonoBehaviour
             // "007"; everything else keeps its original order after the numbers.
             if (int.TryParse(s, out n))
             {
-                numbersPre.Add(s);
+                numberedNames.Add(s);
             }
             else
             {
                 specialNames.Add(s);
             }
         }
-        numbersPre.Sort((a, b) => int.Parse(a).CompareTo(int.Parse(b)));
+        numberedNames.Sort((a, b) => int.Parse(a).CompareTo(int.Parse(b)));
 
         // Numeric items come first, in ascending order.
-        foreach (string chromosomeNumber in numbersPre)
+        foreach (string chromosomeNumber in numberedNames)
         {
             GameObject currentItem = Instantiate(chromosomePrefab, new Vector3(0, 0, 0.3f), Quaternion.identity, scrollContent.transform);
             currentItem.transform.localPosition = new Vector3(0, 0, 0);

@@ -249,8 +249,8 @@ public class GB_ModelDatabase : JsonManager<ModelData>
             string[] genomeSetDirectories = Directory.GetDirectories(spDirPath);
             foreach (string gnDirPath in genomeSetDirectories)
             {
-                string[] cellTypefDirectories = Directory.GetDirectories(gnDirPath + "/Cells");
-                foreach (string ctDirPath in cellTypefDirectories)
+                string[] cellTypeDirectories = Directory.GetDirectories(gnDirPath + "/Cells");
+                foreach (string ctDirPath in cellTypeDirectories)
                 {
                     string[] modelSetDirectories = Directory.GetDirectories(ctDirPath + "/Models");
                     foreach (string mdDirPath in modelSetDirectories)
@@ -289,8 +289,8 @@ public class GB_ModelDatabase : JsonManager<ModelData>
             string[] genomeSetDirectories = Directory.GetDirectories(spDirPath);
             foreach (string gnDirPath in genomeSetDirectories)
             {
-                string[] cellTypefDirectories = Directory.GetDirectories(gnDirPath + "/Cells");
-                foreach (string ctDirPath in cellTypefDirectories)
+                string[] cellTypeDirectories = Directory.GetDirectories(gnDirPath + "/Cells");
+                foreach (string ctDirPath in cellTypeDirectories)
                 {
                     string[] annotationSetDirectories = Directory.GetDirectories(ctDirPath + "/Annotations");
                     foreach (string anDirPath in annotationSetDirectories)

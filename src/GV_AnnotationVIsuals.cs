@@ -143,12 +143,12 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
 
 
     public bool IsAnnotationEverCreated(string sourceFile, string modelFile) {
-        var foo = GetCombinedKey(sourceFile, modelFile);
+        var key = GetCombinedKey(sourceFile, modelFile);
         //prop is not created
-        if (!StagedProps.ContainsKey(foo)) {
+        if (!StagedProps.ContainsKey(key)) {
 
             //coroutine isn't waiting however
-            if (!asyncPropEnableValue.ContainsKey(foo)) {
+            if (!asyncPropEnableValue.ContainsKey(key)) {
                 return false;
             }
         }
@@ -426,32 +426,32 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
                 continue;
             }
 
-            GV_Annotation gap = default(GV_Annotation);
-            gap.Chr = columns[0];
+            GV_Annotation annotation = default(GV_Annotation);
+            annotation.Chr = columns[0];
             // int.Parse and float.Parse throw on non-numeric columns, which fails the whole load
             // task.
-            gap.Start = int.Parse(columns[1]);
-            gap.End = int.Parse(columns[2]);
+            annotation.Start = int.Parse(columns[1]);
+            annotation.End = int.Parse(columns[2]);
 
             if (columns.Length == 3) {
-                gap.Name = "---";
+                annotation.Name = "---";
             }
             //annotation line have at least three colums hence
             //row with 3 will have nothing in the 4th spot
             if (columns.Length >= 4) {
-                gap.Name = columns[3];
+                annotation.Name = columns[3];
             }
 
             // Without a fifth column every region gets score 1, so a set lacking scores shades
             // uniformly.
             if (columns.Length == 3 || columns.Length == 4) {
-                gap.Score = 1f;
+                annotation.Score = 1f;
             }
 
             if (columns.Length >= 5) {
-                gap.Score = float.Parse(columns[4], System.Globalization.CultureInfo.InvariantCulture);
+                annotation.Score = float.Parse(columns[4], System.Globalization.CultureInfo.InvariantCulture);
             }
-            listPositions.Add(gap);
+            listPositions.Add(annotation);
         }
         return listPositions;
     }
@@ -711,7 +711,7 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
         }
     }
 
-    public GameObject RenderAnnotationHighlight(GV_Annotation annotation, GV_Model model, string key, Color colorToBeUsed, Vector2 minMaxScore_tmp) {
+    public GameObject RenderAnnotationHighlight(GV_Annotation annotation, GV_Model model, string key, Color colorToBeUsed, Vector2 minMaxScore) {
         GameObject annotationObject;
         try
         {
@@ -772,8 +772,8 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
         // ----   !!!!!!!
         // Start : Transparency Approach
         Color.RGBToHSV(colorToBeUsed, out float annoH, out float annoS, out float annoV);
-        float max_score = minMaxScore_tmp[1];
-        float min_score = minMaxScore_tmp[0];
+        float max_score = minMaxScore[1];
+        float min_score = minMaxScore[0];
         float formattedScore = formatScore(min_score, max_score, annotation.Score);
         float RangeTranspareny = 0.45f;
         float MinVertexTransparency = 0.5f;
@@ -797,8 +797,8 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
         annotationObject.GetComponent<GV_Annotation__Element>().Chr = annotation.Chr;
         annotationObject.GetComponent<GV_Annotation__Element>().Start = annotation.Start;
         annotationObject.GetComponent<GV_Annotation__Element>().End = annotation.End;
-        annotationObject.GetComponent<GV_Annotation__Element>().ScoreMin = minMaxScore_tmp[0];
-        annotationObject.GetComponent<GV_Annotation__Element>().ScoreMax = minMaxScore_tmp[1];
+        annotationObject.GetComponent<GV_Annotation__Element>().ScoreMin = minMaxScore[0];
+        annotationObject.GetComponent<GV_Annotation__Element>().ScoreMax = minMaxScore[1];
 
         return annotationObject;
     }
@@ -909,8 +909,8 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
         return RenderSystem.GetComponent<GV_RenderSystem>().geneSpline.CreateMesh(spherePositions.ToArray(), RenderSystem.GetComponent<GV_RenderSystem>().interpolateSteps, interpStartFactor, interpEndFactor, includePrevPoint, includeNextPoint, scale + multi);
     }
 
-    private string GetCombinedKey(string filePathTmp, string modelTmp) {
-        return filePathTmp + "+" + modelTmp;
+    private string GetCombinedKey(string filePath, string model) {
+        return filePath + "+" + model;
     }
 
 

@@ -183,9 +183,9 @@ public class LoadingManager : MonoBehaviour
 
         container.transform.parent = target.transform;
 
-        Vector3 dir = target.transform.position + (distFromPlayer * target.transform.forward);
+        Vector3 position = target.transform.position + (distFromPlayer * target.transform.forward);
 
-        container.transform.position = dir;
+        container.transform.position = position;
 
         container.transform.rotation = target.transform.rotation;
     }

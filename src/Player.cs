@@ -208,8 +208,8 @@ public class Player : MonoBehaviour
     /// </summary>
     public void MoveToCenter()
     {
-        Vector3 dir = GenomeManager.Instance.currentModelObj.GetComponent<Renderer>().bounds.center;
+        Vector3 center = GenomeManager.Instance.currentModelObj.GetComponent<Renderer>().bounds.center;
 
-        GenomeManager.Instance.Player.transform.position = dir;
+        GenomeManager.Instance.Player.transform.position = center;
     }
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// At scene start, calls CALAll on the CacheManager component of the linked object.
+/// At scene start, calls CacheAll on the CacheManager component of the linked object.
 /// </summary>
 public class RootManager : MonoBehaviour
 {
@@ -9,7 +9,7 @@ public class RootManager : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        CacheManager.GetComponent<CacheManager>().CALAll();
+        CacheManager.GetComponent<CacheManager>().CacheAll();
     }
 
     // Update is called once per frame

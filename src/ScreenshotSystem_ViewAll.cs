@@ -61,14 +61,14 @@ public class ScreenshotSystem_ViewAll : MonoBehaviour
         for (var i = 0; i < files.Count; i++)
         {
             GameObject screenshot = Instantiate(screenshotSaved_prefab, imagesContainer.transform) as GameObject;
-            ScreenshotSystem_Thumbnail ScreenshotSystem_Thumbnail = screenshot.GetComponent<ScreenshotSystem_Thumbnail>();
+            ScreenshotSystem_Thumbnail thumbnail = screenshot.GetComponent<ScreenshotSystem_Thumbnail>();
 
             // Entry names are numbered from 1.
             screenshot.name = "Screenshot " + (i + 1);
 
-            ScreenshotSystem_Thumbnail.SetName(files[i]);
-            ScreenshotSystem_Thumbnail.SetFilepath(files[i]);
-            ScreenshotSystem_Thumbnail.SetImage(files[i]);
+            thumbnail.SetName(files[i]);
+            thumbnail.SetFilepath(files[i]);
+            thumbnail.SetImage(files[i]);
         }
 
         yield return null;

@@ -107,12 +107,10 @@ public class SearchManager_Model : MonoBehaviour
         _GenomeSet = data.currentGenomeSet;
         _ModelSet = data.currentModelSet;
         _Chromosome = data.currentChromosome;
-        int maxRange = 0;
-        // This reads the last point's Bp_index, which is the largest value, and stores it as
-        // minRange.
-        int minRange = GenomeManager.Instance.enabledModelClass.Points[GenomeManager.Instance.enabledModelClass.Points.Count - 1].Bp_index;
-        print("MIN " + maxRange);
-        print("MAX " + minRange);
+        int minRange = 0;
+        int maxRange = GenomeManager.Instance.enabledModelClass.Points[GenomeManager.Instance.enabledModelClass.Points.Count - 1].Bp_index;
+        print("MIN " + minRange);
+        print("MAX " + maxRange);
     }
 
     public void RunSearch() {
@@ -177,16 +175,16 @@ public class SearchManager_Model : MonoBehaviour
     }
 
     /// <summary>
-    /// halfsize holds the full span. Because ±halfsize/2 is applied around the midpoint, the range
-    /// is unchanged. For example, 400000-600000 gives centre 500000 and span 200000.
+    /// ±size/2 is applied around the midpoint, so the range is unchanged. For example,
+    /// 400000-600000 gives centre 500000 and span 200000.
     /// </summary>
     private Mesh CreateGeneMesh(int start, int end)
     {
-        int halfsize = end - start;
+        int size = end - start;
         int center = Mathf.RoundToInt(Mathf.Lerp(start, end, 0.5f));        
 
         // The start is clamped to 0. The 1.8 value is the mesh scale passed on to the spline.
-        return RenderMeshPartial(Mathf.Max(0, center - halfsize / 2), center + halfsize / 2, GenomeManager.Instance.enabledModelClass, 1.8f);
+        return RenderMeshPartial(Mathf.Max(0, center - size / 2), center + size / 2, GenomeManager.Instance.enabledModelClass, 1.8f);
     }
 
     /// <summary>
@@ -210,11 +208,11 @@ public class SearchManager_Model : MonoBehaviour
         float endInterpolation = (bpEnd - re.Bp_index) / (float)(re1.Bp_index - re.Bp_index);
 
         List<Vector3> points = new();
-        bool addedPoint = false;
-        bool addedPoint1 = false;
+        bool addedPrevPoint = false;
+        bool addedNextPoint = false;
         if (startIndex > 0)
         {
-            addedPoint = true;
+            addedPrevPoint = true;
             points.Add(model.Points[startIndex - 1].Position * WorldScale);
         }
 
@@ -226,12 +224,12 @@ public class SearchManager_Model : MonoBehaviour
         // The next point is added only when endIndex+2 is still inside the list.
         if (endIndex < model.Points.Count - 2)
         {
-            addedPoint1 = true;
+            addedNextPoint = true;
             points.Add(model.Points[endIndex + 2].Position * WorldScale);
         }
 
         return GenomeManager.Instance.render.geneSpline.CreateMesh(points.ToArray(),
-            GenomeManager.Instance.render.interpolateSteps, startInterpolation, endInterpolation, addedPoint, addedPoint1, scale);
+            GenomeManager.Instance.render.interpolateSteps, startInterpolation, endInterpolation, addedPrevPoint, addedNextPoint, scale);
     }
 
     /// <summary>
@@ -240,20 +238,20 @@ public class SearchManager_Model : MonoBehaviour
     /// </summary>
     private static int BinarySearchRenderedPoints(int position, GV_Model model)
     {
-        var temp = model.Points;
+        var points = model.Points;
 
         int left = 0;
-        int right = temp.Count - 2;
+        int right = points.Count - 2;
         int mid = 0;
         while (left <= right)
         {
             mid = (right + left) / 2;
-            if (position < temp[mid].Bp_index) // Target in left side
+            if (position < points[mid].Bp_index) // Target in left side
             {
                 right = mid - 1;
                 continue;
             }
-            if (position >= temp[mid + 1].Bp_index) // Target in right-side
+            if (position >= points[mid + 1].Bp_index) // Target in right-side
             {
                 left = mid + 1;
                 continue;

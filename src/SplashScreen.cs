@@ -11,10 +11,10 @@ public class SplashScreen : MonoBehaviour
     void Start()
     {
         Screen.fullScreen = true;
-        StartCoroutine(Example());
+        StartCoroutine(LoadMainMenu());
     }
 
-    IEnumerator Example()
+    IEnumerator LoadMainMenu()
     {
         yield return new WaitForSeconds(2);
         // The scene name must match a scene in the build settings.

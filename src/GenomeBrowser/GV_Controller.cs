@@ -95,19 +95,19 @@ namespace GenomeBrowser
                     }
                     else
                     {
-                        GV_DataPoint threepo = FindClosestDataPointOld(hitpoint, points);
+                        GV_DataPoint closest = FindClosestDataPointOld(hitpoint, points);
 
                         // Fallback path: pick the closest point, then decide whether the segment
                         // runs forwards or backwards from it.
-                        if (closestIsBefore(hitpoint, threepo, points))
+                        if (closestIsBefore(hitpoint, closest, points))
                         {
-                            point1 = threepo;
-                            point2 = points[points.IndexOf(threepo) + 1];
+                            point1 = closest;
+                            point2 = points[points.IndexOf(closest) + 1];
                         }
                         else
                         {
-                            point1 = points[points.IndexOf(threepo) - 1];
-                            point2 = threepo;
+                            point1 = points[points.IndexOf(closest) - 1];
+                            point2 = closest;
                         }
                     }
 
@@ -116,29 +116,29 @@ namespace GenomeBrowser
                     segment.start = point1;
                     segment.end = point2;
 
-                    var testScale = new Vector3(1, 1, 1);
+                    var scale = new Vector3(1, 1, 1);
                     // Translation only. The model's rotation and scale are not applied to the
                     // hover mesh.
-                    Matrix4x4 trs = Matrix4x4.TRS(GenomeManager.Instance.currentModelObj.transform.position, Quaternion.identity, testScale);
+                    Matrix4x4 trs = Matrix4x4.TRS(GenomeManager.Instance.currentModelObj.transform.position, Quaternion.identity, scale);
                     float proj = GetProjectedRelativeDistance(hit, segment);
-                    Mesh testMesh = CreateHoverMesh(proj, segment);
+                    Mesh hoverMesh = CreateHoverMesh(proj, segment);
 
                     #region Two sided rendering
                     // Appends each triangle again with its last two indices swapped, so both faces
                     // render. Twelve indices become 24.
-                    var newTriangleArray = new List<int>(testMesh.triangles);
-                    for (int i = 0; i < testMesh.triangles.Length / 3; i++)
+                    var newTriangleArray = new List<int>(hoverMesh.triangles);
+                    for (int i = 0; i < hoverMesh.triangles.Length / 3; i++)
                     {
-                        newTriangleArray.Add(testMesh.triangles[3 * i + 0]);
-                        newTriangleArray.Add(testMesh.triangles[3 * i + 2]);
-                        newTriangleArray.Add(testMesh.triangles[3 * i + 1]);
+                        newTriangleArray.Add(hoverMesh.triangles[3 * i + 0]);
+                        newTriangleArray.Add(hoverMesh.triangles[3 * i + 2]);
+                        newTriangleArray.Add(hoverMesh.triangles[3 * i + 1]);
                     }
-                    testMesh.triangles = newTriangleArray.ToArray();
+                    hoverMesh.triangles = newTriangleArray.ToArray();
                     #endregion
 
                     // DrawMesh draws for this frame only, so the highlight vanishes as soon as
                     // hovering stops.
-                    Graphics.DrawMesh(testMesh, trs, GenomeManager.Instance.hoverMaterial, 1);
+                    Graphics.DrawMesh(hoverMesh, trs, GenomeManager.Instance.hoverMaterial, 1);
                     touched = segment;
                     isHovering = true;
                     GenomeManager.Instance.GV_DisplayGenes.ShowHighlightedGenes(segment, hit);
@@ -204,12 +204,12 @@ namespace GenomeBrowser
 
             for (int i = 0; i < points.Count - 1; i++)
             {
-                var pinoIndex = closestVertex(points[i].Position, pointList);
-                var posInex = closestVertex(points[(i + 1)].Position, pointList);
+                var pointVertexIndex = closestVertex(points[i].Position, pointList);
+                var nextPointVertexIndex = closestVertex(points[(i + 1)].Position, pointList);
 
                 // A hit on a mapped vertex belongs to the segment that ends there; one before the
                 // first or after the last mapped vertex belongs to the first or the last segment.
-                if ((pinoIndex <= closestIndex || i == 0) && (posInex >= closestIndex || i == points.Count - 2))
+                if ((pointVertexIndex <= closestIndex || i == 0) && (nextPointVertexIndex >= closestIndex || i == points.Count - 2))
                 {
                     output.Add(points[i]);
                     output.Add(points[i + 1]);
@@ -251,12 +251,12 @@ namespace GenomeBrowser
             {
                 return false;
             }
-            GV_DataPoint b4 = points[index - 1];
-            GV_DataPoint ft = points[index + 1];
+            GV_DataPoint before = points[index - 1];
+            GV_DataPoint front = points[index + 1];
             // Compares the direction toward the hit with the directions toward each neighbour; the
             // more similar one wins.
-            Vector3 toBeforeVect = (closest.Position - b4.Position).normalized;
-            Vector3 toFrontVect = (closest.Position - ft.Position).normalized;
+            Vector3 toBeforeVect = (closest.Position - before.Position).normalized;
+            Vector3 toFrontVect = (closest.Position - front.Position).normalized;
             Vector3 toClickVect = (closest.Position - pos).normalized;
 
             if (Vector3.Distance(toBeforeVect, toClickVect) < Vector3.Distance(toFrontVect, toClickVect))
@@ -342,8 +342,8 @@ namespace GenomeBrowser
                 extendsRight = true;
             }
 
-            int ballCount = 2;
-            return sp.CreateMesh(points.ToArray(), ballCount, startCapT, endCapT, extendsLeft, extendsRight, scale);
+            int steps = 2;
+            return sp.CreateMesh(points.ToArray(), steps, startCapT, endCapT, extendsLeft, extendsRight, scale);
         }
 
 
