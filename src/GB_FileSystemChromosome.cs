@@ -81,10 +81,10 @@ public class GB_FileSystemChromosome : MonoBehaviour
             currentItem.transform.localPosition = new Vector3(0, 0, 0);
 
             // set to correct Chromosome name
-            currentItem.transform.GetChild(0).GetChild(1).GetComponent<Text>().text = chromosomeNumber.ToString();
+            currentItem.transform.GetChild(0).GetChild(1).GetComponent<Text>().text = chromosomeNumber;
 
             // show correctly selected Chromosome if existing
-            if (data.currentChromosome != null && data.currentChromosome.Equals(chromosomeNumber.ToString()))
+            if (data.currentChromosome != null && data.currentChromosome.Equals(chromosomeNumber))
             {
                 ChangeScrollItemColor(currentItem);
             }

@@ -19,7 +19,6 @@ public class GB_HighlightSound : MonoBehaviour, IPointerEnterHandler
 
     public void OnPointerEnter(PointerEventData eventData)
     {
-        _ = clip_id;
         soundManager.play_sound(clip_id);
     }
 }

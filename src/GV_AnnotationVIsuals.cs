@@ -553,8 +553,7 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
         CurrentAnnotationProcesses.Add(file);
         string data;
         using (StreamReader reader = File.OpenText(file)) {
-            String result = await reader.ReadToEndAsync();
-            data = result;
+            data = await reader.ReadToEndAsync();
         }
 
         if (data != null) {
@@ -805,11 +804,10 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
 
     private float formatScore(float scoreMin, float scoreMax, float score)
     {
-        float score2 = 0f;
         // The divider is never zero for sets coming from GetMaxMinScore, which widens an all-equal
         // range to one unit.
         float divider = scoreMax - scoreMin;
-        score2 = (score - scoreMin) / divider;
+        float score2 = (score - scoreMin) / divider;
         // Scores are floored at 0.1 so the weakest regions stay faintly visible instead of fully
         // transparent.
         if (score2 < 0.1f)
@@ -870,8 +868,8 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
         // Fractions say how far into the segment the start and end positions lie, e.g. start 150
         // between points at 100 and 200 gives 0.5; positions clamped outside the range can give
         // values below 0 or above 1.
-        var interpStartFactor = (float)(bpStart - startPoint.Bp_index) / (float)(startPointNext.Bp_index - startPoint.Bp_index);
-        var interpEndFactor = (float)(bpEnd - endPoint.Bp_index) / (float)(endPointNext.Bp_index - endPoint.Bp_index);
+        var interpStartFactor = (float)(bpStart - startPoint.Bp_index) / (startPointNext.Bp_index - startPoint.Bp_index);
+        var interpEndFactor = (float)(bpEnd - endPoint.Bp_index) / (endPointNext.Bp_index - endPoint.Bp_index);
 
         //Create list of points to be passed to gene spline mesh generator
         List<Vector3> spherePositions = new List<Vector3>();
@@ -932,9 +930,7 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
             maxScore = minScore + 1f;
         }
 
-        var v = new Vector2(minScore, maxScore);
-        
-        return v;
+        return new Vector2(minScore, maxScore);
     }
 
     public Color GetNextAnnotationColor(int index) {

@@ -95,8 +95,7 @@ public class GV_DisplayGenes : MonoBehaviour
     {
         if(names != null)
         {
-            string formatted = GetStringFormattedGenes(names);
-            text.text = formatted;
+            text.text = GetStringFormattedGenes(names);
         } else
         {
             text.text = "";

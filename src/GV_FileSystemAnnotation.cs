@@ -81,9 +81,7 @@ public class GV_FileSystemAnnotation : MonoBehaviour
     /// </summary>
     public string GetCurrentAnnotationKeyModelCombo()
     {
-        string key = GenomeManager.Instance.GB_ManageModelData.currentAnnotation + GenomeManager.Instance.enabledModel;
-
-        return key;
+        return GenomeManager.Instance.GB_ManageModelData.currentAnnotation + GenomeManager.Instance.enabledModel;
     }
 
     /// <summary>
@@ -241,8 +239,7 @@ public class GV_FileSystemAnnotation : MonoBehaviour
 
     public void SetColorMenuSwatch()
     {
-        Color mainColor;
-        mainColor = Color.black;
+        Color mainColor = Color.black;
 		string annotationModelKey = GetCurrentAnnotationKey4();
 		
         // The colours of this list are stored under the annotation's name and the model; one not
@@ -257,8 +254,7 @@ public class GV_FileSystemAnnotation : MonoBehaviour
     }
     public void SetColorMenuSwatch2()
     {
-        Color mainColor;
-        mainColor = Color.black;
+        Color mainColor = Color.black;
         string combineKey = GetCurrentAnnotationKey3();
         print("combineKey " + combineKey);
         Color swatch = GenomeManager.Instance.AnnotationVisuals.GetColorByKey(combineKey);
@@ -338,8 +334,7 @@ public class GV_FileSystemAnnotation : MonoBehaviour
 
     public void SetColorMenuSwatch3()
     {
-        Color mainColor;
-        mainColor = Color.black;
+        Color mainColor = Color.black;
         // Takes the first item whose Animator is disabled, meaning the first active item in list
         // order; with none active the swatch is not updated.
         for (int i = 0; i < annotationButtons.Count; i++)
@@ -362,19 +357,16 @@ public class GV_FileSystemAnnotation : MonoBehaviour
     }
 	public string GetCurrentAnnotationKey1()
     {
-        string annotationModelKey = GenomeManager.Instance.GB_ManageModelData.currentAnnotation + GenomeManager.Instance.enabledModel;
-		return annotationModelKey;
+        return GenomeManager.Instance.GB_ManageModelData.currentAnnotation + GenomeManager.Instance.enabledModel;
 	}
     public string GetCurrentAnnotationKey2()
     {
-        string annotationModelKey = GenomeManager.Instance.GB_ManageModelData.currentAnnotation;
-        return annotationModelKey;
+        return GenomeManager.Instance.GB_ManageModelData.currentAnnotation;
 
     }
     public string GetCurrentAnnotationKey3()
     {
-        string annotationModelKey = GenomeManager.Instance.AnnotationVisuals.GetCurrentKey();
-        return annotationModelKey;
+        return GenomeManager.Instance.AnnotationVisuals.GetCurrentKey();
     }
 	public string GetCurrentAnnotationKey4()
 	{

@@ -125,7 +125,7 @@ public class GV_SettingsManager : MonoBehaviour
     public void SetSoundVolume(int musicLevel)
     {
         PlayerPrefs.SetInt("Music Level", musicLevel);
-        music.volume = (float)musicLevel / (float)100;
+        music.volume = musicLevel / 100f;
     }
     public void SetMovementType(MovementType movementType) { PlayerPrefs.SetInt("Movement Type", (int)movementType); }
 

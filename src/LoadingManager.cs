@@ -132,7 +132,7 @@ public class LoadingManager : MonoBehaviour
             percent = 0;
         } else
         {
-        percent = (float)n / (float)d;
+        percent = (float)n / d;
         }
 
         SetPercentageGuage(percent);

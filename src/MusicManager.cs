@@ -91,8 +91,7 @@ public class MusicManager : MonoBehaviour
                         audioSource.Play();
                         // The saved level is applied again on every track change, so the volume
                         // set in an earlier session carries over.
-                        int k = PlayerPrefs.GetInt("volume");
-                        SetVolumeLevel(k);
+                        SetVolumeLevel(PlayerPrefs.GetInt("volume"));
 
                     }
                 } else {

@@ -46,8 +46,6 @@ public class PlayerControllerScreen : MonoBehaviour
             // 1.41× faster.
             Vector3 p = GetMovementDirection();
 
-            string keycode = KeyCode.LeftShift.ToString() ;
-
             //Movement Boost
             if (Input.GetKey(speedBoostKeyCode))
             {

@@ -79,7 +79,7 @@ public class ScreenshotSystem_Thumbnail : MonoBehaviour
         var bytes = System.IO.File.ReadAllBytes(screenshot_folder + filename);
 
         //Create new image
-        Texture2D texture = new Texture2D((int)Screen.width, (int)Screen.height);
+        Texture2D texture = new Texture2D(Screen.width, Screen.height);
 
         //Load the player selected image
         texture.LoadImage(bytes);

@@ -60,7 +60,7 @@ public class ScreenshotSystem_ViewAll : MonoBehaviour
     {
         for (var i = 0; i < files.Count; i++)
         {
-            GameObject screenshot = Instantiate(screenshotSaved_prefab, imagesContainer.transform) as GameObject;
+            GameObject screenshot = Instantiate(screenshotSaved_prefab, imagesContainer.transform);
             ScreenshotSystem_Thumbnail thumbnail = screenshot.GetComponent<ScreenshotSystem_Thumbnail>();
 
             // Entry names are numbered from 1.

@@ -40,7 +40,7 @@ public class ScreenshotSystem_ViewSingle : MonoBehaviour
         var bytes = System.IO.File.ReadAllBytes(filepath);
 
         //Create new image
-        Texture2D texture = new Texture2D((int)Screen.width, (int)Screen.height);
+        Texture2D texture = new Texture2D(Screen.width, Screen.height);
 
         //Load the player selected image
         texture.LoadImage(bytes);

@@ -70,9 +70,8 @@ namespace GenomeBrowser
 		/// </summary>
 		public void CopyToClipboard()
 		{
-			string text = debugTxt.text;
 			TextEditor te = new TextEditor();
-			te.text = text;
+			te.text = debugTxt.text;
 			te.SelectAll();
 			te.Copy();
 
@@ -433,7 +432,7 @@ namespace GenomeBrowser
 			for (int i = 0; i < GenomeManager.Instance.AnnotationVisuals.enabledAnnotations.Count; i++)
 			{
 				string a = GenomeManager.Instance.AnnotationVisuals.enabledAnnotations[i];
-				debugTxt.text = "--| " + a + "\n" + debugTxt.text; ;
+				debugTxt.text = "--| " + a + "\n" + debugTxt.text;
 			}
 
             debugTxt.text = "----------\n" + debugTxt.text;

@@ -314,8 +314,8 @@ namespace GenomeBrowser
 
             // The fraction of the way through the bracketing segment where each cap falls. It lies
             // outside 0..1 when the search fell back for an out-of-range bp.
-            float startCapT = (float)(bpStart - dpStart.Bp_index) / (float)(dpStartNext.Bp_index - dpStart.Bp_index);
-            float endCapT = (float)(bpEnd - dpEnd.Bp_index) / (float)(dpEndNext.Bp_index - dpEnd.Bp_index);
+            float startCapT = (float)(bpStart - dpStart.Bp_index) / (dpStartNext.Bp_index - dpStart.Bp_index);
+            float endCapT = (float)(bpEnd - dpEnd.Bp_index) / (dpEndNext.Bp_index - dpEnd.Bp_index);
 
             List<Vector3> points = new List<Vector3>();
 
