@@ -807,15 +807,15 @@ public class GV_AnnotationVIsuals : MonoBehaviour {
         // The divider is never zero for sets coming from GetMaxMinScore, which widens an all-equal
         // range to one unit.
         float divider = scoreMax - scoreMin;
-        float score2 = (score - scoreMin) / divider;
+        float normalizedScore = (score - scoreMin) / divider;
         // Scores are floored at 0.1 so the weakest regions stay faintly visible instead of fully
         // transparent.
-        if (score2 < 0.1f)
+        if (normalizedScore < 0.1f)
         {
-            score2 = 0.1f;
+            normalizedScore = 0.1f;
         }
             
-        return score2;
+        return normalizedScore;
     }
 
     /// <summary>
